@@ -1,0 +1,79 @@
+using System.IO;
+using System.Text;
+using Utilities;
+using Xunit;
+
+namespace RENVEVEL.Tests
+{
+    public class IniAndWordTests
+    {
+        [Fact]
+        public void ValuesOfEachKindAreSavedAndReadBackByANewInstance()
+        {
+            var ini = TestIni.Use();
+            ini.WriteValue("COMMON", "name", "アラーム,1");
+            ini.WriteBoolValue("COMMON", "IsMute", true);
+            ini.WriteIntValue("COMMON", "CountryLanguage", 3);
+            ini.WriteDoubleValue("COMMON", "Width", 212.5);
+            ini.WriteHexValue("ALARM01", "Color", 0x1F, 4);
+            Assert.True(ini.SaveINI(false));
+
+            var again = new IniFileOperation(ini.IniFileName);
+            Assert.Equal("アラーム,1", again.ReadValue("COMMON", "name"));
+            Assert.True(again.ReadBoolValue("COMMON", "IsMute", false));
+            Assert.Equal(3, again.ReadIntValue("COMMON", "CountryLanguage"));
+            Assert.Equal(212.5, again.ReadDoubleValue("COMMON", "Width"));
+            Assert.Equal("0x001F", again.ReadValue("ALARM01", "Color"));
+            Assert.Equal(0x1F, again.ReadHexValue("ALARM01", "Color"));
+            // a missing key or section gives the default
+            Assert.Equal("def", again.ReadValue("COMMON", "nothing", "def"));
+            Assert.Equal(7, again.ReadIntValue("NOSECTION", "x", 7));
+            Assert.False(again.IsExistKey("COMMON", "nothing"));
+        }
+
+        [Fact]
+        public void AShiftJisFileIsRead()
+        {
+            string path = TestIni.NewPath();
+            File.WriteAllBytes(path, Encoding.GetEncoding(932).GetBytes("[ALARM01]\r\nname=目覚まし\r\n"));
+
+            var ini = new IniFileOperation(path);
+
+            Assert.Equal("目覚まし", ini.ReadValue("ALARM01", "name"));
+        }
+
+        [Fact]
+        public void AKeyIsRenamedAndAnotherDeleted()
+        {
+            var ini = TestIni.Use("[ALARM01]\r\nSelectTab=2\r\nALM01=a\r\nALM02=b\r\n");
+
+            ini.ModifyKeyName("ALARM01", "ALM02", "ALM03");
+            ini.DeleteKey("ALARM01", "SelectTab");
+            ini.SaveINI(false);
+
+            var again = new IniFileOperation(ini.IniFileName);
+            Assert.False(again.IsExistKey("ALARM01", "SelectTab"));
+            Assert.False(again.IsExistKey("ALARM01", "ALM02"));
+            Assert.Equal("b", again.ReadValue("ALARM01", "ALM03"));
+            Assert.Equal("a", again.ReadValue("ALARM01", "ALM01"));
+        }
+
+        [Fact]
+        public void GetWordFollowsTheLanguageOfTheIni()
+        {
+            TestIni.Use("[COMMON]\r\nCountryLanguage=1\r\n");
+            Country.Lang = Country.Language.None;
+            try
+            {
+                Country.Init();
+
+                Assert.Equal("Exit", Country.GetWord("終了"));
+                Assert.Equal("表にない語", Country.GetWord("表にない語"));
+            }
+            finally
+            {
+                Country.Lang = Country.Language.Jp;
+            }
+        }
+    }
+}
