@@ -8,6 +8,8 @@ namespace Update {
         
         /// <summary>
         /// The window closes as soon as it is built, so nothing stays on screen.
+        /// StartupUri then leaves it alone (it makes visible only a window not yet closed, so the
+        /// Show-after-Close exception does not arise), and as the last window its Close ends the application.
         /// </summary>
         public MainWindow() {
             InitializeComponent();

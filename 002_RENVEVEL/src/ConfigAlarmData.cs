@@ -383,7 +383,7 @@ namespace RENVEVEL
                 }
                 catch (Exception ex)
                 {
-                    LogWrite(ex.Message);
+                    LogWrite(__FILE__, __LINE__, "{0}", ex.Message);
                 }
             }
             OnPropertyChanged();

@@ -81,12 +81,12 @@ namespace RENVEVEL
 
                     // "Every" alarms compare dates only, so they never reach the past-date prompt
                     // below.
-                    if ((almData.AlmType & AlmState.Every) != 0)
+                    if (CmnProc.IsEvery(almData))
                     {
                         targetYmd = targetYmd.Date;
                         span = DateTime.Now.Date - targetYmd;
                     }
-                    else if((almData.AlmType & AlmState.Year) != 0)
+                    else if(almData.AlarmDateTime.Year >= 2000)
                     {
                         // A positive span means the yearly date has already passed.
                         if (span.TotalSeconds > 0 && !CmnProc.IsEvery(almData))
@@ -153,13 +153,13 @@ namespace RENVEVEL
 
             var almData = AlarmPageWk[Page].AlarmData.Where(x => x.Key == name).FirstOrDefault();
             if (almData == null) return;
-            if ((almData.AlmType & AlmState.Virtual) != 0)
+            if ((almData.AlmType & ConfigAlarmData.ALM_VIRTUAL) != 0)
             {
-                almData.AlmType &= ~AlmState.Virtual;
+                almData.AlmType &= ~ConfigAlarmData.ALM_VIRTUAL;
             }
             else
             {
-                almData.AlmType |= AlmState.Virtual;
+                almData.AlmType |= ConfigAlarmData.ALM_VIRTUAL;
             }
             SetDlgAlarm();
         }
@@ -212,14 +212,14 @@ namespace RENVEVEL
 
             this.TabItems.Clear();
             var i = 0;
-            // Tags 1, 2, 4, 8 and 16 are distinct powers of two. The user tab takes AlmState.User.
+            // Tags 1, 2, 4, 8 and 16 are distinct powers of two. The user tab takes ALM_USER.
             this.TabItems.Add(new TabInfo() { Index = i++, Header = CommonSettings, Tag = 0 });
             this.TabItems.Add(new TabInfo() { Index = i++, Header = TimeMinuteAlarm, Tag = 1, ListData = listAlarmNormal });
             this.TabItems.Add(new TabInfo() { Index = i++, Header = HourlyAlarm, Tag = 2, ListData = listAlarmMaiji });
             this.TabItems.Add(new TabInfo() { Index = i++, Header = Timer1, Tag = 4, ListData = listAlarmTimer1 });
             this.TabItems.Add(new TabInfo() { Index = i++, Header = Timer2, Tag = 8, ListData = listAlarmTimer2 });
             this.TabItems.Add(new TabInfo() { Index = i++, Header = URLMonitoring, Tag = 16, ListData = listAlarmURL });
-            this.TabItems.Add(new TabInfo() { Index = i++, Header = UserSettings, Tag = AlmState.User, IsVisibility = true });
+            this.TabItems.Add(new TabInfo() { Index = i++, Header = UserSettings, Tag = ConfigAlarmData.ALM_USER, IsVisibility = true });
         }
         // 通常アラーム設定を動的に作ってみる
         public ObservableCollection<NormalItemInfo> NormalItems { get; set; }
@@ -345,7 +345,7 @@ namespace RENVEVEL
         /// </summary>
         public void StartTimer(ConfigAlarmData almData)
         {
-            string type = ((almData.AlmType & AlmState.Virtual) == AlmState.Virtual) ? "Virtual" : "Real";
+            string type = ((almData.AlmType & ConfigAlarmData.ALM_VIRTUAL) == ConfigAlarmData.ALM_VIRTUAL) ? "Virtual" : "Real";
 
             almData.IsCoolTimeOK = true;
             almData.StartStopStr = Country.GetWord("停止");
@@ -685,7 +685,7 @@ namespace RENVEVEL
             if (!(!IsSelectedUserTab && !(sen.Name == "menuUserCopy")) || (sen.Name == "menuUserMove"))
             {
                 wkAlmData = new ConfigAlarmData(mainWindow, AlarmPageWk[Page], Page, 1, false);
-                wkAlmData.AlmType = AlmState.User;
+                wkAlmData.AlmType = ConfigAlarmData.ALM_USER;
                 wkAlmData.AlarmDateTime = DateTime.MinValue;
                 wkAlmData.AlarmDateTimeS = DateTime.MinValue;
                 AlarmPageWk[Page].AlarmData.Add(wkAlmData);
@@ -705,7 +705,7 @@ namespace RENVEVEL
             var key = AlarmPageWk[Page].AlarmData[SelectedIndex].Key;
             // The target's page, key and User flag are kept, so the pasted copy stays in its own
             // slot and keeps its user status.
-            var type = AlarmPageWk[Page].AlarmData[SelectedIndex].AlmType & AlmState.User;
+            var type = AlarmPageWk[Page].AlarmData[SelectedIndex].AlmType & ConfigAlarmData.ALM_USER;
             AlarmPageWk[Page].AlarmData[SelectedIndex] = mainWindow.CopyAlmData.Clone();
             wkAlmData = AlarmPageWk[Page].AlarmData[SelectedIndex];
             wkAlmData.Page = page;

@@ -83,33 +83,33 @@ namespace RENVEVEL {
   // ==========================================
   // 通常ＯＮ／ＯＦＦ用
   // ==========================================
-  bool IsSelectedUserTab { get { return GetSelectedTab() == (int)CONF_PAGE.USER; } }
-  bool IsSelectedNormalTab { get { return GetSelectedTab() == (int)CONF_PAGE.NORMAL; } }
-  bool IsSelectedMaijiTab { get { return GetSelectedTab() == (int)CONF_PAGE.MaijiM; } }
-  bool IsSelectedTimer1Tab { get { return GetSelectedTab() == (int)CONF_PAGE.TIMER1; } }
-  bool IsSelectedTimer2Tab { get { return GetSelectedTab() == (int)CONF_PAGE.TIMER2; } }
+  bool IsSelectedUserTab { get { return GetSelectedTab() == ConfigAlarmData.ALM_USER; } }
+  bool IsSelectedNormalTab { get { return GetSelectedTab() == ConfigAlarmData.ALM_NORMAL; } }
+  bool IsSelectedMaijiTab { get { return GetSelectedTab() == ConfigAlarmData.ALM_MAIJI; } }
+  bool IsSelectedTimer1Tab { get { return GetSelectedTab() == ConfigAlarmData.ALM_TIMER1; } }
+  bool IsSelectedTimer2Tab { get { return GetSelectedTab() == ConfigAlarmData.ALM_TIMER2; } }
   bool IsSelectedTimerTab {
    get {
     return IsSelectedTimer1Tab || IsSelectedTimer2Tab;
    }
   }
-  bool IsSelectedURLTab { get { return GetSelectedTab() == (int)CONF_PAGE.URL; } }
+  bool IsSelectedURLTab { get { return GetSelectedTab() == ConfigAlarmData.ALM_URL; } }
   int GetSelectedTab() {
-   int tab = (int)CONF_PAGE.NONE;
-   // Tab Tags must hold the CONF_PAGE value as uppercase hex, e.g. 10 is "A". Any other tag yields
+   int tab = ConfigAlarmData.ALM_NONE;
+   // Tab Tags must hold the ALM_ type value as uppercase hex, e.g. 0x10 is "10". Any other tag yields
    // NONE.
-   if ((tabCtrl.SelectedItem as System.Windows.Controls.TabItem)?.Tag as string == ((int)CONF_PAGE.USER).ToString("X")) {
-    tab = (int)CONF_PAGE.USER;
-   } else if ((tabCtrl.SelectedItem as System.Windows.Controls.TabItem)?.Tag as string == ((int)CONF_PAGE.NORMAL).ToString("X")) {
-    tab = (int)CONF_PAGE.NORMAL;
-   } else if ((tabCtrl.SelectedItem as System.Windows.Controls.TabItem)?.Tag as string == ( (int)CONF_PAGE.MaijiM).ToString("X")) {
-    tab = (int)CONF_PAGE.MaijiM;
-   } else if ((tabCtrl.SelectedItem as System.Windows.Controls.TabItem)?.Tag as string == ((int)CONF_PAGE.TIMER1).ToString("X")) {
-    tab = (int)CONF_PAGE.TIMER1;
-   } else if ((tabCtrl.SelectedItem as System.Windows.Controls.TabItem)?.Tag as string == ((int)CONF_PAGE.TIMER2).ToString("X")) {
-    tab = (int)CONF_PAGE.TIMER2;
-   } else if ((tabCtrl.SelectedItem as System.Windows.Controls.TabItem)?.Tag as string == ((int)CONF_PAGE.URL).ToString("X")) {
-    tab = (int)CONF_PAGE.URL;
+   if ((tabCtrl.SelectedItem as System.Windows.Controls.TabItem)?.Tag as string == ConfigAlarmData.ALM_USER.ToString("X")) {
+    tab = ConfigAlarmData.ALM_USER;
+   } else if ((tabCtrl.SelectedItem as System.Windows.Controls.TabItem)?.Tag as string == ConfigAlarmData.ALM_NORMAL.ToString("X")) {
+    tab = ConfigAlarmData.ALM_NORMAL;
+   } else if ((tabCtrl.SelectedItem as System.Windows.Controls.TabItem)?.Tag as string == ( ConfigAlarmData.ALM_MAIJI).ToString("X")) {
+    tab = ConfigAlarmData.ALM_MAIJI;
+   } else if ((tabCtrl.SelectedItem as System.Windows.Controls.TabItem)?.Tag as string == ConfigAlarmData.ALM_TIMER1.ToString("X")) {
+    tab = ConfigAlarmData.ALM_TIMER1;
+   } else if ((tabCtrl.SelectedItem as System.Windows.Controls.TabItem)?.Tag as string == ConfigAlarmData.ALM_TIMER2.ToString("X")) {
+    tab = ConfigAlarmData.ALM_TIMER2;
+   } else if ((tabCtrl.SelectedItem as System.Windows.Controls.TabItem)?.Tag as string == ConfigAlarmData.ALM_URL.ToString("X")) {
+    tab = ConfigAlarmData.ALM_URL;
    }
    return tab;
   }
@@ -119,7 +119,7 @@ namespace RENVEVEL {
   // ======================================
   void AddUserAlarm() {
    // ユーザー定義選択ダイアログ
-   CmnSelectDlg userSelect = new CmnSelectDlg(this, (int)CmnSelectDlg.CmnSelectType.REF_DATE_LIST);
+   CmnSelectDlg userSelect = new CmnSelectDlg(this, CmnSelectDlg.MODE_USER_ALARM);
    userSelect.ShowDialog();
    int kind = userSelect.SelectValue1;
    // -1 means the selection dialog gave no choice. SelectValue2 is how many alarms to create.
@@ -127,7 +127,7 @@ namespace RENVEVEL {
    for(int i=0;i<userSelect.SelectValue2;i++) {
     // 新アラーム作成
     ConfigAlarmData insData = new ConfigAlarmData(mainWindow, AlarmPageWk[Page], Page, 1, false);
-    insData.AlmType = kind | (int)ALMTYPE.USER;
+    insData.AlmType = kind | ConfigAlarmData.ALM_USER;
     // MinValue in both fields marks the date as unset, and SelectedYearMonth then resolves to -1.
     insData.AlarmDateTime = DateTime.MinValue;
     insData.AlarmDateTimeS = DateTime.MinValue;

@@ -1,5 +1,4 @@
 using Microsoft.Win32;
-using QRCoder;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -13,9 +12,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
-using WpfAnimatedGif;
-using static CmnDlg;
-using static MusicPlayer;
 using static VtsApp.MainWindow;
 
 namespace RENVEVEL {

@@ -16,12 +16,6 @@ using System.Windows.Markup;
 using System.Windows.Documents;
 using System.Windows.Annotations.Storage;
 using VtsApp;
-using VtsCore;
-using VtsCore.Model;
-using VtsUI.ControlEx;
-using VtsCore.Common;
-using VtsAlarm.Server;
-using VtsAlarm.Client;
 using Utilities;
 
 namespace RENVEVEL
@@ -403,7 +397,7 @@ namespace RENVEVEL
             menuPaste.IsEnabled = true;
         }
 
-        VtsCore.Model.ConfigCommonData BefConfigDlgCmnData;
+        ConfigCommonData BefConfigDlgCmnData;
 
         private void cmbFontFamily_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {

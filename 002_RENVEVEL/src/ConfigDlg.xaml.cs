@@ -8,10 +8,9 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using static RENVEVEL.ConfigAlarmData;
 using VtsApp;
-using static RENVEVEL.MainWindow;
+using static VtsApp.MainWindow;
 using Microsoft.Win32;
 using System.Runtime.CompilerServices;
-using static VtsLib.Vtslib;
 
 namespace RENVEVEL {
     /// <summary>
@@ -205,8 +204,6 @@ namespace RENVEVEL {
 
         ConfigAlarmData prmAlmData = null;
         ConfigAlarmData PropAlmData = null;
-
-        private Stopwatch RBSw = null;
 
         public ConfigDlg(VtsApp.MainWindow mainWindow, ConfigAlarmData almData = null) {
             InitializeComponent();

@@ -72,7 +72,7 @@ namespace RENVEVEL
             {
 				switch (almData.AlmType)
 				{
-					case (int)ConfigAlarmData.AlarmType.OneTime:
+					case ConfigAlarmData.ALM_NORMAL:
 						{
 							txtHMSHour.Text = almData.AlarmDateTime.Hour.ToString();
 							txtHMSMin.Text = almData.AlarmDateTime.Minute.ToString();
@@ -83,7 +83,7 @@ namespace RENVEVEL
 						}
 						break;
 
-					case (int)ConfigAlarmData.AlarmType.Hour:
+					case ConfigAlarmData.ALM_MAIJI:
 						{
 							txtHMSMin.Text = almData.AlarmDateTime.Minute.ToString();
 							// An hourly alarm has only a minute part, so hours stay 0. For
@@ -92,8 +92,8 @@ namespace RENVEVEL
 						}
 						break;
 
-					case (int)ConfigAlarmData.AlarmType.Timer1:
-					case (int)ConfigAlarmData.AlarmType.Timer2:
+					case ConfigAlarmData.ALM_TIMER1:
+					case ConfigAlarmData.ALM_TIMER2:
 						{
 							// Days are folded into hours because the H:M:S row has no day field.
 							// For example, 1 day and 2 hours is shown as hour 26. Convert.ToInt64
@@ -109,7 +109,7 @@ namespace RENVEVEL
 						}
 						break;
 
-					case (int)ConfigAlarmData.AlarmType.Date:
+					case ConfigAlarmData.ALM_USER:
 					default:
                         // A date alarm has no duration part, so every field stays at 0.
                         break;

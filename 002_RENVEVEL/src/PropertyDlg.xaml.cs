@@ -239,7 +239,7 @@ namespace RENVEVEL
             // Only timer and stopwatch alarms have a progress colour. selColor.Index is read
             // without a null check, so ProgressColor must name an entry in CmnProc.VtsColor, or
             // this throws.
-            if ((AlmData.AlmType & (ConfigAlarmData.AlmCondition.Timer | ConfigAlarmData.AlmCondition.Stopwatch)) != 0)
+            if ((AlmData.AlmType & (ConfigAlarmData.ALM_TIMER | ConfigAlarmData.ALM_QUICK_TIMER)) != 0)
             {
                 var selColor = CmnProc.VtsColor.Where(x => x.Name == AlmData.ProgressColor).FirstOrDefault();
                 cmbProgressColor.SelectedItem = CmnProc.VtsColor[selColor.Index];
@@ -471,7 +471,7 @@ namespace RENVEVEL
             AlmData.TimerSec = CmnProc.toInt(AlmData.TimerSec, true).ToString("00");
 
             txtMarkColor.Text = AlmData.MarkColorVal;
-            if ((AlmData.AlmType & (ConfigAlarmData.AlmCondition.Timer | ConfigAlarmData.AlmCondition.Stopwatch)) != 0)
+            if ((AlmData.AlmType & (ConfigAlarmData.ALM_TIMER | ConfigAlarmData.ALM_QUICK_TIMER)) != 0)
             {
                 txtProgressBarColor.Text = AlmData.ProgressColorVal;
             }
@@ -512,10 +512,10 @@ namespace RENVEVEL
             {
                 btnEnable.Content = AlmData.Enable ? "ON" : "OFF";
                 btnEnable.Background = AlmData.Enable ? new SolidColorBrush(Color.FromArgb(200, 136, 255, 00)) : new SolidColorBrush(Color.FromArgb(200, 220, 220, 220));
-                btnAlmType.Content = (AlmData.AlmType & ConfigAlarmData.AlmCondition.VirtualTime) != 0 ?
+                btnAlmType.Content = (AlmData.AlmType & ConfigAlarmData.ALM_VIRTUAL) != 0 ?
                     Country.GetWord("バーチャル時間") : Country.GetWord("リアル時間");
-                txtFileNameR.Text = AlmData.AlmFile[(int)ConfigAlarmData.AlmFileType.Real];
-                txtFileNameV.Text = AlmData.AlmFile[(int)ConfigAlarmData.AlmFileType.Virtual];
+                txtFileNameR.Text = AlmData.AlmFile[0];
+                txtFileNameV.Text = AlmData.AlmFile[1];
                 txtFileNameCommand.Text = AlmData.Command;
             }
             AlmData.OnPropertyChanged("Enable");
@@ -553,13 +553,13 @@ namespace RENVEVEL
 
         private void Button_ClickAlmType(object sender, RoutedEventArgs e)
         {
-            if ((AlmData.AlmType & ConfigAlarmData.AlmCondition.VirtualTime) != 0)
+            if ((AlmData.AlmType & ConfigAlarmData.ALM_VIRTUAL) != 0)
             {
-                AlmData.AlmType &= ~ConfigAlarmData.AlmCondition.VirtualTime;
+                AlmData.AlmType &= ~ConfigAlarmData.ALM_VIRTUAL;
             }
             else
             {
-                AlmData.AlmType |= ConfigAlarmData.AlmCondition.VirtualTime;
+                AlmData.AlmType |= ConfigAlarmData.ALM_VIRTUAL;
             }
             OnInitDlg();
             // SecVisible is raised after the time base changes so bound visibility updates.
@@ -590,12 +590,12 @@ namespace RENVEVEL
                 if (parameter == "real")
                 {
                     txtFileNameR.Text = dlg.FileName;
-                    AlmData.AlmFile[(int)ConfigAlarmData.AlmFileType.Real] = dlg.FileName;
+                    AlmData.AlmFile[0] = dlg.FileName;
                 }
                 else if (parameter == "virtual")
                 {
                     txtFileNameV.Text = dlg.FileName;
-                    AlmData.AlmFile[(int)ConfigAlarmData.AlmFileType.Virtual] = dlg.FileName;
+                    AlmData.AlmFile[1] = dlg.FileName;
                 }
                 else if (parameter == "command")
                 {
@@ -682,13 +682,13 @@ namespace RENVEVEL
 
             if (parameter == "real")
             {
-                AlmData.AlmFile[(int)ConfigAlarmData.AlmFileType.Real] = @"C:\Windows\Media\Alarm01.wav";
-                txtFileNameR.Text = AlmData.AlmFile[(int)ConfigAlarmData.AlmFileType.Real];
+                AlmData.AlmFile[0] = @"C:\Windows\Media\Alarm01.wav";
+                txtFileNameR.Text = AlmData.AlmFile[0];
             }
             else if (parameter == "virtual")
             {
-                AlmData.AlmFile[(int)ConfigAlarmData.AlmFileType.Virtual] = @"C:\Windows\Media\Alarm02.wav";
-                txtFileNameV.Text = AlmData.AlmFile[(int)ConfigAlarmData.AlmFileType.Virtual];
+                AlmData.AlmFile[1] = @"C:\Windows\Media\Alarm02.wav";
+                txtFileNameV.Text = AlmData.AlmFile[1];
             }
             else if (parameter == "command")
             {
@@ -749,7 +749,7 @@ namespace RENVEVEL
             if (dlg.ShowDialog() == true)
             {
                 // Timer alarms use the first set of fields and all other types use the second.
-                if ((AlmData.AlmType & ConfigAlarmData.AlmCondition.Timer) != 0)
+                if ((AlmData.AlmType & ConfigAlarmData.ALM_TIMER) != 0)
                 {
                     this.txtTimerHour1.Text = AlmData.TimerHour.ToString();
                     this.txtTimerMin1.Text = AlmData.TimerMin.ToString();
@@ -1149,8 +1149,8 @@ namespace RENVEVEL
             AlmData.ProgressColorVal = this.ProgressBarColorVal;
 
 
-            AlmData.AlmFile[(int)ConfigAlarmData.AlmFileType.Real] = txtFileNameR.Text;
-            AlmData.AlmFile[(int)ConfigAlarmData.AlmFileType.Virtual] = txtFileNameV.Text;
+            AlmData.AlmFile[0] = txtFileNameR.Text;
+            AlmData.AlmFile[1] = txtFileNameV.Text;
             AlmData.Command = txtFileNameCommand.Text;
             AlmData.IsCoolTimeOK = true;
 
@@ -1275,7 +1275,7 @@ namespace RENVEVEL
             }
             else if (txtColor.Name == "txtProgressBarColor")
             {
-                if ((AlmData.AlmType & (ConfigAlarmData.AlmCondition.Timer | ConfigAlarmData.AlmCondition.Stopwatch)) != 0)
+                if ((AlmData.AlmType & (ConfigAlarmData.ALM_TIMER | ConfigAlarmData.ALM_QUICK_TIMER)) != 0)
                 {
                     ProgressBarColorVal = txtColor.Text;
                     txtColor.Background = CmnProc.GetSolidColorBrush(CmnProc.PaddingCharacter(ProgressBarColorVal, '0', 8), Colors.White);
@@ -1327,7 +1327,7 @@ namespace RENVEVEL
             }
             else if (btn.Name == "btnProgressBarColor")
             {
-                if ((AlmData.AlmType & (ConfigAlarmData.AlmCondition.Timer | ConfigAlarmData.AlmCondition.Stopwatch)) != 0)
+                if ((AlmData.AlmType & (ConfigAlarmData.ALM_TIMER | ConfigAlarmData.ALM_QUICK_TIMER)) != 0)
                 {
                     if (e != null)
                         AlmData.IsProgressColorUser = AlmData.IsProgressColorUser ? false : true;

@@ -72,7 +72,7 @@ namespace RENVEVEL
         {
             if (mainWindow.QuickAlmData == null)
             {
-                mainWindow.QuickAlmData = new ConfigAlarmData(null, (int)ConfigAlarmData.ALARM_TYPE.QUICKTIMER, "");
+                mainWindow.QuickAlmData = new ConfigAlarmData(null, ConfigAlarmData.ALM_QUICK_TIMER, "");
                 mainWindow.QuickAlmData.Page = 99;
                 mainWindow.QuickAlmData.Key = mainWindow.QuickAlmData.Page.ToString() + ",QuickTimer";
                 mainWindow.QuickAlmData.Name = Country.GetWord("クイックタイマー");
