@@ -199,6 +199,73 @@ namespace RENVEVEL
         }
 
         /// <summary>
+        /// 祝日一覧にある日か
+        /// </summary>
+        public static bool IsSyukujitu(DateTime day)
+        {
+            string ymd = day.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + ",";
+            return SyukujituList.Exists(s => s.StartsWith(ymd, StringComparison.Ordinal));
+        }
+
+        /// <summary>
+        /// アラームが鳴る日か。アラーム日時の年で決まる: 2000以降 その日、1111 毎年その月日、22 毎月その日、33 毎月末日、
+        /// それ以外 (日付なし) は曜日マスク (bit0 日曜..bit6 土曜、祝日はbit7)
+        /// </summary>
+        public static bool IsAlarmDay(DateTime alarm, int dayOfWeek, DateTime day)
+        {
+            if (alarm.Year >= 2000) return day.Date == alarm.Date;
+            if (alarm.Year == 1111) return day.Month == alarm.Month && day.Day == alarm.Day;
+            if (alarm.Year == 22) return day.Day == alarm.Day;
+            if (alarm.Year == 33) return day.Day == DateTime.DaysInMonth(day.Year, day.Month);
+            int bit = IsSyukujitu(day) ? 7 : (int)day.DayOfWeek;
+            return (dayOfWeek & (1 << bit)) != 0;
+        }
+
+        /// <summary>
+        /// 時分アラーム: 前回の確認 (prev) より後、今回 (now) までに、鳴る日のアラーム時刻が来たか
+        /// </summary>
+        public static bool IsAlarmDue(DateTime alarm, int dayOfWeek, DateTime prev, DateTime now)
+        {
+            for (DateTime day = prev.Date; day <= now.Date; day = day.AddDays(1))
+            {
+                DateTime t = day + alarm.TimeOfDay;
+                if (prev < t && t <= now && IsAlarmDay(alarm, dayOfWeek, day)) return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// 毎時アラーム: 前回の確認 (prev) より後、今回 (now) までに毎時のその分秒が来たか
+        /// </summary>
+        public static bool IsMaijiDue(DateTime alarm, DateTime prev, DateTime now)
+        {
+            for (DateTime hour = prev.Date.AddHours(prev.Hour); hour <= now; hour = hour.AddHours(1))
+            {
+                DateTime t = hour.AddMinutes(alarm.Minute).AddSeconds(alarm.Second);
+                if (prev < t && t <= now) return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// タイマー: 終了時刻に達したか。まだ鳴らしていない (isCoolTimeOK) 動作中のタイマーが対象。
+        /// 画面側が終了時に先に止めたタイマーも、終了から2秒以内なら鳴らす
+        /// </summary>
+        public static bool IsTimerEnd(bool timerActive, bool isCoolTimeOK, DateTime end, DateTime now)
+        {
+            return isCoolTimeOK && end.Year >= 2000 && end <= now && (timerActive || (now - end).TotalSeconds < 2);
+        }
+
+        /// <summary>
+        /// アラーム履歴の1行 (page,index,ページ名,種類,名前,yyyy,MM,dd,HH,mm,ss,@VTS70@)。ページなし (クイックタイマー等) は page 99
+        /// </summary>
+        public static string GetAlarmHistoryLine(int page, int index, string pageName, string type, string name, DateTime dt)
+        {
+            return string.Join(",", page, index, (pageName ?? "").Replace(",", "，"), type, (name ?? "").Replace(",", "，"),
+                dt.ToString("yyyy,MM,dd,HH,mm,ss", CultureInfo.InvariantCulture), "@VTS70@");
+        }
+
+        /// <summary>
         /// バージョン文字列を比較する (数字を.で区切った形式。部分ごとに数として比べるので 2.10 は 2.9 より新しい。足りない部分は0)
         /// </summary>
         /// <returns>1:aが新しい 0:同じ -1:aが古い null:どちらかが数字と.の形式でない</returns>

@@ -109,7 +109,7 @@ namespace VtsApp
         }
 
         /// <summary>今日は祝日か</summary>
-        public bool IsSyukujitu => CmnProc.SyukujituList.Any(s => s.StartsWith(RealDateTime.ToString("yyyy-MM-dd")));
+        public bool IsSyukujitu => CmnProc.IsSyukujitu(RealDateTime);
 
         private DispatcherTimer clockTimer;
         private int prevSecond = -1;
@@ -132,7 +132,12 @@ namespace VtsApp
             Height = ConfigVM.CommonData.Height;
 
             InitWindow();
+            menuMuteIcon.Visibility = ConfigVM.CommonData.IsMute ? Visibility.Visible : Visibility.Collapsed;
             DataContext = this;
+
+            // 起動時のバージョンチェック (新しいバージョンがあるときだけ知らせる)
+            if (ConfigVM.CommonData.VersionCheck)
+                Loaded += (s, e) => Dispatcher.BeginInvoke(new Action(() => CmnProc.CheckVersionVector(false)), DispatcherPriority.ApplicationIdle);
 
             clockTimer = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(100) };
             clockTimer.Tick += ClockTimer_Tick;
