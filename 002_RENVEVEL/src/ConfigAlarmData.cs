@@ -264,6 +264,7 @@ namespace RENVEVEL
             Page = page;
             int index = prentAlarmPage.AlarmData.Count;
             IsModify = true;
+            Key = $"{page},{index}";
             if (isConv)
             {
                 LoadALMV26(page, index);
@@ -271,7 +272,6 @@ namespace RENVEVEL
             }
             else
             {
-                Key = $"{page},{index}";
                 if (mode == MODE_LOAD_INI || mode == MODE_NEW_REC_AND_SAVE)
                 {
                     LoadALM(page, index);
@@ -1204,13 +1204,16 @@ namespace RENVEVEL
             Enable = (s[j++].ToLower() == "true") ? true : false;   // 有効/無効
             AlmType = Convert.ToInt32(s[j++], 16);
             int year = int.Parse(s[j].Substring(0, 4));
+            year = year < 1 ? 1 : year;
             int month = int.Parse(s[j].Substring(4, 2));
+            month = month < 1 ? 1 : month;
             int day = int.Parse(s[j].Substring(6, 2));
+            day = day < 1 ? 1 : day;
             Hour = s[j].Substring(8, 2);
             Min = s[j].Substring(10, 2);
             Sec = s[j++].Substring(12, 2);
-            // Unlike LoadALM, zero date parts are not clamped here, so the all-zero default date
-            // throws.
+            // As in LoadALM, zero date parts are raised to 1, so the all-zero default date gives
+            // 0001/01/01.
             AlarmDateTime = new DateTime(year, month, day, int.Parse(Hour), int.Parse(Min), int.Parse(Sec));
             TooltipYMD = null;
             if (!(year < 2000))

@@ -899,14 +899,12 @@ namespace RENVEVEL
         }
         private void txtVirtualHourSec_TextChanged(object sender, TextChangedEventArgs e)
         {
-            // int.Parse throws on empty or non-numeric text, so the box has to stay numeric while
-            // it is edited.
-            ConfigDlgCmnData.VirtualHourSec = int.Parse(txtVirtualHourSec.Text);
+            ConfigDlgCmnData.VirtualHourSec = CmnProc.toInt(txtVirtualHourSec.Text, true);
             UpdateWindow();
         }
         private void txtCorrectionSec_TextChanged(object sender, TextChangedEventArgs e)
         {
-            ConfigDlgCmnData.CorrectionSec = int.Parse(txtCorrectionSec.Text);
+            ConfigDlgCmnData.CorrectionSec = CmnProc.toDouble(txtCorrectionSec.Text, true);
             UpdateWindow();
         }
 

@@ -59,13 +59,17 @@ namespace RENVEVEL {
 				lblWeekdayCulture.IsEnabled = true;
 				cmbWeekdayCulture.IsEnabled = true;
 			}
-			cmbYmdFormat.Items.Add(Country.GetWord("デフォルト"));
-			cmbYmdFormat.Items.Add(ConfigDlgCmnData.YmdFormatStr);
+			if (cmbYmdFormat.Items.Count == 0) {
+				cmbYmdFormat.Items.Add(Country.GetWord("デフォルト"));
+				cmbYmdFormat.Items.Add(ConfigDlgCmnData.YmdFormatStr);
+			}
 			cmbYmdFormat.SelectedIndex = ConfigDlgCmnData.YmdFormat;
 			txtYmdFormat.Visibility = Visibility.Hidden;
 			// An empty label falls back to the default reference-date word, so every saved slot
 			// still shows up as a selectable item.
-			foreach (string s in ConfigDlgCmnData.ReferenceDateLabel) cmbReferenceDate.Items.Add((s.Length == 0) ? Country.GetWord("基準日") : s);
+			if (cmbReferenceDate.Items.Count == 0) {
+				foreach (string s in ConfigDlgCmnData.ReferenceDateLabel) cmbReferenceDate.Items.Add((s.Length == 0) ? Country.GetWord("基準日") : s);
+			}
 			cmbReferenceDate.SelectedIndex = ConfigDlgCmnData.ReferenceDateSelectedIndex;
 			txtReferenceDate.Visibility = Visibility.Hidden;
 			chkVersionCheck.IsChecked = ConfigDlgCmnData.VersionCheck;
@@ -344,7 +348,7 @@ namespace RENVEVEL {
 					// After at least 600 ms of holding, any pending drag data is cleared and the
 					// stopwatch is dropped, so the dialog opens only once per hold. The dialog is
 					// posted to the dispatcher instead of being opened inside the tick.
-					if (RBSw.Elapsed.Milliseconds >= 600) {
+					if (RBSw.Elapsed.TotalMilliseconds >= 600) {
 						CleanUpTabDragDropAndDropData();
 						CleanUpListDragDropAndDropData();
 						RBSw?.Stop();

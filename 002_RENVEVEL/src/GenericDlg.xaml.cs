@@ -672,10 +672,10 @@ namespace RENVEVEL
 		
 		private void listAlarmHistory_MouseDoubleClick(object sender, MouseButtonEventArgs e)
 		{
-			if (listAlarmHistory!.SelectedIndex < 0) return;
+			if (((ListBox)sender).SelectedIndex < 0) return;
 
 			var listItem = (ListBox)sender;
-			var d = (GenericDlgData.AlarmHistory)listItem.Items[listAlarmHistory.SelectedIndex];
+			var d = (GenericDlgData.AlarmHistory)listItem.Items[listItem.SelectedIndex];
 			Button lbi = new Button();
 			lbi.CommandParameter = d.Key;
 			btnReference_Click(lbi, null!);

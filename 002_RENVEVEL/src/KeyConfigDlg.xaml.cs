@@ -243,7 +243,7 @@ namespace RENVEVEL
             // The order of keyArray must match the tmpKey numbers above, 0 for Minimize through 9
             // for QuickTimer. The found index is used to pick the name shown in the warning.
             int[] keyArray = new int[] { keyMini, keyRes, keyAlmStop, keyConfig, keyLock, KeyBoardZoom, keyDefault, keyDefault2, keyStamp, keyQuickTimer };
-            string[] keyTrans = new string[] { Country.GetWord("最小化"), Country.GetWord("元のサイズに戻す"), Country.GetWord("アラーム停止"), Country.GetWord("設定表示"), Country.GetWord("離席モードの切替"), Country.GetWord("位置とサイズの保存"), Country.GetWord("位置とサイズの読出"), Country.GetWord("デフォルトポジション1の読み込み"), Country.GetWord("デフォルトポジション2の読み込み"), Country.GetWord("タイムスタンプ"), Country.GetWord("クイックタイマー") };
+            string[] keyTrans = new string[] { Country.GetWord("最小化"), Country.GetWord("元のサイズに戻す"), Country.GetWord("アラーム停止"), Country.GetWord("設定表示"), Country.GetWord("離席モードの切替"), Country.GetWord("拡大表示"), Country.GetWord("デフォルトポジション1の読み込み"), Country.GetWord("デフォルトポジション2の読み込み"), Country.GetWord("タイムスタンプ"), Country.GetWord("クイックタイマー") };
             int idx;
             // The scan stops at the first other action bound to the same code, and idx is left
             // pointing at it. If there is no match, idx ends at the array length and conflict

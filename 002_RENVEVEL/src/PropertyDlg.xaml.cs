@@ -375,12 +375,12 @@ namespace RENVEVEL
                 // second short. The hour, minute and second fields must parse as ints, or
                 // int.Parse throws.
                 dtCal = new DateTime(calCtrl.SelectedDate.Value.Year, calCtrl.SelectedDate.Value.Month, calCtrl.SelectedDate.Value.Day,
-                    int.Parse(txtCalHour1.Text), int.Parse(txtCalMin1.Text), int.Parse(txtCalSec1.Text) + 1);
+                    int.Parse(txtCalHour1.Text), int.Parse(txtCalMin1.Text), int.Parse(txtCalSec1.Text)).AddSeconds(1);
             }
             else if (calCtrl.Name == "CalendarCtrl2")
             {
                 dtCal = new DateTime(calCtrl.SelectedDate.Value.Year, calCtrl.SelectedDate.Value.Month, calCtrl.SelectedDate.Value.Day,
-                    int.Parse(txtCalHour2.Text), int.Parse(txtCalMin2.Text), int.Parse(txtCalSec2.Text) + 1);
+                    int.Parse(txtCalHour2.Text), int.Parse(txtCalMin2.Text), int.Parse(txtCalSec2.Text)).AddSeconds(1);
             }
             // A negative span means the target is already past; the calendar turns red and focus
             // goes back to the hour field.
@@ -496,9 +496,7 @@ namespace RENVEVEL
                 btnAlmType.Visibility = Visibility.Hidden;
                 lblTabName.Content += Country.GetWord("タイマー");
                 chkRepeat.IsChecked = AlmData.IsRepeat;
-                // StartStopStr is appended to, not assigned, so each further OnInitDlg call on a
-                // timer adds more text to the existing caption.
-                AlmData.StartStopStr += !AlmData.TimerActive ? Country.GetWord("開始") : Country.GetWord("停止");
+                AlmData.StartStopStr = !AlmData.TimerActive ? Country.GetWord("開始") : Country.GetWord("停止");
             }
             else if (AlmData.IsURL)
             {
@@ -771,9 +769,8 @@ namespace RENVEVEL
                         dlg1.ShowDialog();
                         result = dlg1.Result;
                     }
-                    // A Yes/No dialog is compared here with OK, so a restart of a running
-                    // countdown happens only when dlg1.Result returns OK.
-                    if (result == System.Windows.Forms.DialogResult.OK)
+                    // OK when no countdown is running; Yes when the user agrees to restart one.
+                    if (result == System.Windows.Forms.DialogResult.OK || result == System.Windows.Forms.DialogResult.Yes)
                     {
                         AlmData.OnPropertyChanged("TimerHour");
                         AlmData.OnPropertyChanged("TimerMin");

@@ -36,6 +36,9 @@ namespace RENVEVEL
             this.almData = almData;
 
             DataContext = almData;
+            txtTargetVal.Text = almData.TargetVal.ToString();
+            txtCurrntVal.Text = almData.CurrentVal.ToString();
+            txtGainVal.Text = almData.GainVal.ToString();
             Top = top + 100;
             Left = left + 440;
 
@@ -57,6 +60,9 @@ namespace RENVEVEL
         private void Button_ClickOk(object sender, RoutedEventArgs e)
         {
             double min = 0;
+            almData.TargetVal = CmnProc.toInt(txtTargetVal.Text, true);
+            almData.CurrentVal = CmnProc.toInt(txtCurrntVal.Text, true);
+            almData.GainVal = CmnProc.toDouble(txtGainVal.Text, true);
             int sa = almData.TargetVal - almData.CurrentVal;
 
             if (sa <= 0)

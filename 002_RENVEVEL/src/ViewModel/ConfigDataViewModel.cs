@@ -45,14 +45,14 @@ namespace RENVEVEL.ViewModel
                     var bakpath = CmnProc.VtsIniPath + DateTime.Now.ToString("_yyyyMMdd HHmmss") + ".bak";
                     File.Copy(CmnProc.VtsIniPath, bakpath);
                 }
-                CommonData.SaveCommonData();
             }
 
             for (int page = 0; page<CommonData.AlmPageMax; page++) {
-                // Pages take the version state so each can upgrade its own entries after the
-                // common data is saved.
+                // Pages take the version state so each can upgrade its own entries while Version
+                // still holds the old one; the common data (version 2.7) is saved after them.
                 AlarmPage.Add(new ConfigAlarmPage(MainWindow, page, versionState, isOldVersion));
             }
+            if (versionState == 2 || isOldVersion) CommonData.SaveCommonData();
         }
 
         public ObservableCollection<ConfigAlarmPage> AlarmPage { get; set; }
