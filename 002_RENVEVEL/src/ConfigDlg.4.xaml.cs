@@ -207,10 +207,9 @@ namespace RENVEVEL {
   // 年月比較タイプ
   private void cmbYearMonth_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e) {
    System.Windows.Controls.ComboBox combo = (sender as System.Windows.Controls.ComboBox)!;
-   if (SelectedIndex < 0) return;
-   if (AlarmPageWk[Page].AlarmData.Count <= SelectedIndex) return;
-   ConfigAlarmData? data = AlarmPageWk[Page].AlarmData[SelectedIndex];
-   if (data == null) return;
+   // The combo's own row, not the last selected row; the selection the binding sets on load changes nothing.
+   ConfigAlarmData? data = combo.DataContext as ConfigAlarmData;
+   if (data == null || combo.SelectedIndex == data.SelectedYearMonth) return;
    // A cleared combo selection (-1) keeps the stored type.
    data.SelectedYearMonth = combo.SelectedIndex < 0 ? data.SelectedYearMonth : combo.SelectedIndex;
    SetYmdNormalStr(data);
