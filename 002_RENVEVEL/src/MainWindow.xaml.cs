@@ -161,6 +161,7 @@ namespace VtsApp
             if (disp.Date != ymdDate) UpdateYmdString(!DispData.RealTimeShow);
 
             CheckAlarm();
+            SetTimeForeground();
         }
 
         /// <summary>
@@ -171,7 +172,15 @@ namespace VtsApp
         {
             DateTime dt = FakeDateTimeMode != FAKE_NONE ? FakeDateTime : isVirtual ? VirtualDateTime : RealDateTime;
             ymdDate = dt.Date;
-            txtVtsYmd.Text = Country.GetFullCountryYmdString(dt, "(", ")");
+            try
+            {
+                txtVtsYmd.Text = Country.GetFullCountryYmdString(dt, "(", ")");
+            }
+            catch (FormatException)
+            {
+                // 利用者定義の書式が正しくない (設定画面で入力中など) ときは表示を変えない
+            }
+            HinomaruVisibility = DispData.SyukujituHinomaru && IsSyukujitu ? Visibility.Visible : Visibility.Collapsed;
         }
 
         /// <summary>
@@ -244,6 +253,7 @@ namespace VtsApp
         private void Window_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             if (e.ButtonState == MouseButtonState.Pressed) DragMove();
+            KeepInMainMonitor();
         }
 
         private void Window_Closed(object sender, EventArgs e)
