@@ -629,8 +629,8 @@ namespace RENVEVEL
             ShadowMargin = CmnProc.IniFile.ReadDoubleValue("COMMON", "ShadowMargin", 0.2);                    // フォント影の大きさ
             IsOutline = CmnProc.IniFile.ReadBoolValue("COMMON", "IsOutline", false);
 
-            Width = CmnProc.IniFile.ReadIntValue("COMMON", "Width", 268);                                  // ウィンドウ保存サイズ
-            Height = CmnProc.IniFile.ReadIntValue("COMMON", "Height", 138);
+            Width = (int)CmnProc.IniFile.ReadDoubleValue("COMMON", "Width", 268);                                  // ウィンドウ保存サイズ
+            Height = (int)CmnProc.IniFile.ReadDoubleValue("COMMON", "Height", 138);
 
             // HotKey
             keyMini = CmnProc.IniFile.ReadHexValue("COMMON", "miniKey", 0x78);                                  // ウィンドウ最小化キー
@@ -647,11 +647,11 @@ namespace RENVEVEL
             KeyQuickTimer = CmnProc.IniFile.ReadHexValue("COMMON", "KeyQuickTimer", 0x51); // クイックタイマーキー
             ForcusControl = CmnProc.IniFile.ReadIntValue("COMMON", "ForcusControl", 0);                    // フォーカス位置
 
-            xPos = CmnProc.IniFile.ReadIntValue("COMMON", "wXPos", 0);                 // 前回起動時位置
+            xPos = (int)CmnProc.IniFile.ReadDoubleValue("COMMON", "wXPos", 0);                 // 前回起動時位置
             // Negative positions are clamped to 0. For example, a stored wXPos of -1200 loads as
             // 0.
             xPos = xPos < 0 ? 0 : xPos;
-            yPos = CmnProc.IniFile.ReadIntValue("COMMON", "wYPos", 0);
+            yPos = (int)CmnProc.IniFile.ReadDoubleValue("COMMON", "wYPos", 0);
             yPos = yPos < 0 ? 0 : yPos;
 
             // 20/11/10 追加

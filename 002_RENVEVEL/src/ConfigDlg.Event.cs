@@ -462,7 +462,7 @@ namespace RENVEVEL {
 			ConfigDlgCmnData.TimeColor = (bool)chkTimeColor.IsChecked;
 			ConfigDlgCmnData.SyukujituHinomaru = (bool)chkSyukujitu.IsChecked;
 			ConfigDlgCmnData.UseShortcutKeys = (bool)chkKeyBord.IsChecked;
-			ConfigDlgCmnData.CountryLanguage = cmbLang.SelectedIndex;
+			ConfigDlgCmnData.CountryLanguage = cmbLang.SelectedIndex < 0 ? ConfigDlgCmnData.CountryLanguage : cmbLang.SelectedIndex;
 			ConfigDlgCmnData.WeekdayCulture = cmbWeekdayCulture.SelectedIndex;
 			ConfigDlgCmnData.YmdFormat = cmbYmdFormat.SelectedIndex;
 			ConfigDlgCmnData.YmdDisp = (bool)chkYmdDisp.IsChecked;

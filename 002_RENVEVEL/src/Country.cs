@@ -790,9 +790,8 @@ namespace RENVEVEL
             string retStr = "";
             if(Country.YmdFormat == DateFormat.Country)
             {
-                // If Lang is still None here, GetCountryYmdFormatPattern returns YmdFormatStr even
-                // though Country format is selected.
-                retStr = GetCountryYmdFormatPattern(Country.Lang);
+                // A Lang still None is read as Jp, as GetWord does, so the Country pattern is used.
+                retStr = GetCountryYmdFormatPattern(Country.Lang == Language.None ? Language.Jp : Country.Lang);
             }
             else if(Country.YmdFormat == DateFormat.User)
             {

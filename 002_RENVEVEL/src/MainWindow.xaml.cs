@@ -54,15 +54,24 @@ namespace VtsApp
         public string BetaString { get; set; } = "";
         /// <summary>設定データ</summary>
         public ConfigDataViewModel ConfigVM { get; set; }
-        /// <summary>設定画面で編集中の共通設定 (ConfigDlgDispで複製する)</summary>
+        /// <summary>設定画面で編集する共通設定 (ConfigDlgDispが複製して渡す。それ以外から開いた設定画面には新しい複製)</summary>
         public ConfigCommonData TempCmnData
         {
-            get => tempCmnData ??= ConfigVM.CommonData.Clone();
+            get => tempCmnData ?? ConfigVM.CommonData.Clone();
             set => tempCmnData = value;
         }
         private ConfigCommonData tempCmnData;
-        /// <summary>設定画面のプレビュー中の共通設定 (null:ConfigVM.CommonDataを表示)</summary>
-        public ConfigCommonData VtsClockCommonData { get; set; }
+        /// <summary>設定画面のプレビュー中の共通設定 (null:ConfigVM.CommonDataを表示。設定画面が閉じてnullになったら表示を戻す)</summary>
+        public ConfigCommonData VtsClockCommonData
+        {
+            get => vtsClockCommonData;
+            set
+            {
+                vtsClockCommonData = value;
+                if (value == null) UpdateWindow();
+            }
+        }
+        private ConfigCommonData vtsClockCommonData;
         /// <summary>設定画面でコピーしたアラーム</summary>
         public ConfigAlarmData CopyAlmData { get; set; }
         /// <summary>クイックタイマー</summary>

@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Linq;
 using System.Text;
 using Utilities;
 using Xunit;
@@ -69,6 +71,26 @@ namespace RENVEVEL.Tests
 
                 Assert.Equal("Exit", Country.GetWord("終了"));
                 Assert.Equal("表にない語", Country.GetWord("表にない語"));
+            }
+            finally
+            {
+                Country.Lang = Country.Language.Jp;
+            }
+        }
+
+        [Fact]
+        public void DateLineOfAnUnsetLanguageHasOneWeekday()
+        {
+            // CountryLanguage 6 (None) is read as Japanese; the user pattern (with its own weekday) is not used
+            Country.Lang = Country.Language.None;
+            Country.YmdFormat = Country.DateFormat.Country;
+            Country.YmdFormatStr = "yyyy/MM/dd (ddd)";
+            try
+            {
+                string ymd = Country.GetFullCountryYmdString(new DateTime(2025, 3, 10), "(", ")");
+
+                Assert.Equal(1, ymd.Count(c => c == '('));
+                Assert.StartsWith("2025", ymd);
             }
             finally
             {
