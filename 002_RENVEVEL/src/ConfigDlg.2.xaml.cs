@@ -494,17 +494,18 @@ namespace RENVEVEL
             CleanUpTabDragDropAndDropData();
             CleanUpListDragDropAndDropData();
 
-            if (listAlarmNormal.SelectedIndex < 0) return;
-            PropertyDlgDisp(listAlarmNormal.SelectedIndex, false);
+            // The row under the pointer: a click on a box or button in a row does not select the row.
+            if (!(GetItemData(listAlarmNormal, (DependencyObject)e.OriginalSource) is ConfigAlarmData almData)) return;
+            PropertyDlgDisp(almData.Index, false);
         }
         private void listMaijiAlarm_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             CleanUpTabDragDropAndDropData();
             CleanUpListDragDropAndDropData();
 
-            if (listAlarmMaiji.SelectedIndex < 0) return;
-            // Hourly alarms start at AlarmData index 30.
-            PropertyDlgDisp(30 + listAlarmMaiji.SelectedIndex, false);
+            // The row under the pointer: a click on a box or button in a row does not select the row.
+            if (!(GetItemData(listAlarmMaiji, (DependencyObject)e.OriginalSource) is ConfigAlarmData almData)) return;
+            PropertyDlgDisp(almData.Index, false);
         }
 
         private void listTimer1_MouseDoubleClick(object sender, MouseButtonEventArgs e)
@@ -512,27 +513,27 @@ namespace RENVEVEL
             CleanUpTabDragDropAndDropData();
             CleanUpListDragDropAndDropData();
 
-            if (listAlarmTimer1.SelectedIndex < 0) return;
-            // Timer1 entries start at AlarmData index 60.
-            PropertyDlgDisp(60 + listAlarmTimer1.SelectedIndex, false);
+            // The row under the pointer: a click on a box or button in a row does not select the row.
+            if (!(GetItemData(listAlarmTimer1, (DependencyObject)e.OriginalSource) is ConfigAlarmData almData)) return;
+            PropertyDlgDisp(almData.Index, false);
         }
         private void listTimer2_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             CleanUpTabDragDropAndDropData();
             CleanUpListDragDropAndDropData();
 
-            if (listAlarmTimer2.SelectedIndex < 0) return;
-            // Timer2 entries start at AlarmData index 75.
-            PropertyDlgDisp(75 + listAlarmTimer2.SelectedIndex, false);
+            // The row under the pointer: a click on a box or button in a row does not select the row.
+            if (!(GetItemData(listAlarmTimer2, (DependencyObject)e.OriginalSource) is ConfigAlarmData almData)) return;
+            PropertyDlgDisp(almData.Index, false);
         }
         private void listURL_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             CleanUpTabDragDropAndDropData();
             CleanUpListDragDropAndDropData();
 
-            if (listAlarmURL.SelectedIndex < 0) return;
-            // URL entries start at AlarmData index 90.
-            PropertyDlgDisp(90 + listAlarmURL.SelectedIndex, false);
+            // The row under the pointer: a click on a box or button in a row does not select the row.
+            if (!(GetItemData(listAlarmURL, (DependencyObject)e.OriginalSource) is ConfigAlarmData almData)) return;
+            PropertyDlgDisp(almData.Index, false);
         }
 
         private void listAlarmUser_MouseDoubleClick(object sender, MouseButtonEventArgs e)
@@ -540,10 +541,10 @@ namespace RENVEVEL
             CleanUpTabDragDropAndDropData();
             CleanUpListDragDropAndDropData();
 
-            if (listAlarmUser.SelectedIndex < 0) return;
             // User list positions differ from AlarmData positions, so the index comes from the
-            // selected item itself.
-            PropertyDlgDisp(GetIndex(), false);
+            // item under the pointer itself.
+            if (!(GetItemData(listAlarmUser, (DependencyObject)e.OriginalSource) is ConfigAlarmData almData)) return;
+            PropertyDlgDisp(almData.Index, false);
         }
 
         /// <summary>
@@ -556,35 +557,35 @@ namespace RENVEVEL
             var item = tabCtrl.SelectedItem as System.Windows.Controls.TabItem;
             if (IsSelectedUserTab)
             {
-                // Only the user tab checks for an empty list or no selection here.
+                // With no selection every tab gives -1.
                 if (listAlarmUser.Items.Count == 0 || listAlarmUser.SelectedIndex < 0) return -1;
                 almData = listAlarmUser.Items[listAlarmUser.SelectedIndex] as ConfigAlarmData;
                 return almData.Index;
             }
             else if (IsSelectedNormalTab)
             {
-                almData = listAlarmNormal.Items[listAlarmNormal.SelectedIndex] as ConfigAlarmData;
-                return almData.Index;
+                almData = listAlarmNormal.SelectedItem as ConfigAlarmData;
+                return almData?.Index ?? -1;
             }
             else if (IsSelectedMaijiTab)
             {
-                almData = listAlarmMaiji.Items[listAlarmMaiji.SelectedIndex] as ConfigAlarmData;
-                return almData.Index;
+                almData = listAlarmMaiji.SelectedItem as ConfigAlarmData;
+                return almData?.Index ?? -1;
             }
             else if (IsSelectedTimer1Tab)
             {
-                almData = listAlarmTimer1.Items[listAlarmTimer1.SelectedIndex] as ConfigAlarmData;
-                return almData.Index;
+                almData = listAlarmTimer1.SelectedItem as ConfigAlarmData;
+                return almData?.Index ?? -1;
             }
             else if (IsSelectedTimer2Tab)
             {
-                almData = listAlarmTimer2.Items[listAlarmTimer2.SelectedIndex] as ConfigAlarmData;
-                return almData.Index;
+                almData = listAlarmTimer2.SelectedItem as ConfigAlarmData;
+                return almData?.Index ?? -1;
             }
             else if (IsSelectedURLTab)
             {
-                almData = listAlarmURL.Items[listAlarmURL.SelectedIndex] as ConfigAlarmData;
-                return almData.Index;
+                almData = listAlarmURL.SelectedItem as ConfigAlarmData;
+                return almData?.Index ?? -1;
             }
             else return -1;
         }

@@ -367,9 +367,9 @@ namespace RENVEVEL {
             for (int i = 0; i < tabCtrl.Items.Count; i++) {
                 var item = tabCtrl.Items[i] as TabItem;
                 int tag = Convert.ToInt32((string)item.Tag, 16);
-                // A tab matches when its tag equals the alarm's AlmType, or when the alarm is a
-                // user alarm and the tab is the 0x8000 one. Only the first match is taken.
-                if (almData.AlmType == tag || (almData.IsUser==true && tag == 0x8000)) {
+                // A tab matches when its tag equals the alarm's AlmType (real or virtual), or when the
+                // alarm is a user alarm and the tab is the 0x8000 one. Only the first match is taken.
+                if ((almData.AlmType & ~ALM_VIRTUAL) == tag || (almData.IsUser==true && tag == 0x8000)) {
                     // This uses prmAlmData.Page rather than a page index from almData, so it is
                     // only valid when called from the Loaded path where prmAlmData is set.
                     AlarmPageWk[prmAlmData.Page].SelectTabTag=item.Tag.ToString();

@@ -809,6 +809,7 @@ namespace RENVEVEL
 			alarmData.AlarmDateTimeS = alarmData.AlarmDateTime;
 
 			mainWindow.ConfigVM.AlarmPage[page].AlarmData.Add(alarmData);
+			alarmData.SaveALM(false);
 		}
 		private void listReki_MouseDoubleClick(object sender, MouseButtonEventArgs e)
 		{

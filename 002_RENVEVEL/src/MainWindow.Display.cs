@@ -212,7 +212,7 @@ namespace VtsApp
         private void GameModeTimer_Tick(object sender, EventArgs e)
         {
             gameModeTimer.Stop();
-            ShowActivated = false;
+            ShowActivated = WindowState == WindowState.Maximized;   // 最大化中はアクティブにしない表示ができない
             Show();
             ShowActivated = true;
         }

@@ -151,7 +151,6 @@ namespace VtsApp
             clockTimer = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(100) };
             clockTimer.Tick += ClockTimer_Tick;
             clockTimer.Start();
-            ClockTimer_Tick(null, null);
         }
 
         /// <summary>

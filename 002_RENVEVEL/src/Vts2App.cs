@@ -21,6 +21,8 @@ namespace RENVEVEL
         private System.Windows.Forms.ContextMenuStrip menu = new System.Windows.Forms.ContextMenuStrip();
         /// <summary>タスクバーメニュー表示したら常時リソースになるのでプロパティで切替する</summary>
         bool IsShowInTaskbar = true;
+        /// <summary>タスクトレイのアイコン (参照を持ち続けないと回収されて消える)</summary>
+        System.Windows.Forms.NotifyIcon ni = null;
         private void Application_Startup(object sender, System.Windows.StartupEventArgs e)
         {
             if (e.Args.Length > 0)
@@ -131,7 +133,7 @@ namespace RENVEVEL
                     menu.Items.Add(Country.GetWord("アラーム停止"), null, new EventHandler(AlarmStop_Click));
                     menu.Items.Add(new System.Windows.Forms.ToolStripSeparator());
                     menu.Items.Add(Country.GetWord("終了"), null, new EventHandler(Exit_Click));
-                    var ni = new System.Windows.Forms.NotifyIcon
+                    ni = new System.Windows.Forms.NotifyIcon
                     {
                         Visible = true,
                         Icon = new System.Drawing.Icon(s),
@@ -220,6 +222,7 @@ namespace RENVEVEL
             // Writes above pass false and only this call flushes. The position and size are
             // therefore written to the file in one save.
             CmnProc.IniFile.SaveINI(false);
+            ni?.Dispose();
             base.Shutdown();
         }
     }
