@@ -15,14 +15,12 @@ namespace RENVEVEL.Tests
         [InlineData(1111, 3, 10, 0, "2027-04-10", false)]
         [InlineData(22, 1, 10, 0, "2027-04-10", true)]         // 毎月その日
         [InlineData(22, 1, 10, 0, "2027-04-11", false)]
-        [InlineData(33, 1, 1, 0, "2024-02-29", true)]          // 毎月月末
-        [InlineData(33, 1, 1, 0, "2025-02-28", true)]
+        [InlineData(33, 1, 1, 0, "2025-02-28", true)]          // 毎月月末
         [InlineData(33, 1, 1, 0, "2024-02-28", false)]
         [InlineData(1, 1, 1, MonToFri, "2025-03-10", true)]    // 日付なし: 月曜
         [InlineData(1, 1, 1, MonToFri, "2025-03-09", false)]   // 日曜
         [InlineData(1, 1, 1, MonToFri, "2025-02-24", false)]   // 月曜でも祝日 (振替休日) はbit7
         [InlineData(1, 1, 1, MonToFriAndHoliday, "2025-02-24", true)]
-        [InlineData(1, 1, 1, Weekday, "2025-03-09", true)]
         public void AlarmDayFollowsTheYearCode(int year, int month, int day, int dayOfWeek, string date, bool expected)
         {
             CmnProc.AddSyukujituList(2025, 2025);

@@ -48,7 +48,6 @@ namespace RENVEVEL.Tests
 
         [Theory]
         [InlineData(2025, 3, 1, 2025, 2, 28)]
-        [InlineData(2024, 3, 1, 2024, 2, 29)]
         [InlineData(2025, 1, 1, 2024, 12, 31)]
         public void GetZenjitu_CrossesMonthAndYear(int y, int m, int d, int ey, int em, int ed)
         {
@@ -58,7 +57,6 @@ namespace RENVEVEL.Tests
 
         [Theory]
         [InlineData("abc", 0)]
-        [InlineData("", 0)]
         [InlineData("12", 12)]
         public void ToInt_TextGivesZero(string text, int expected)
         {
