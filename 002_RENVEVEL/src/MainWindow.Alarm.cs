@@ -208,6 +208,7 @@ namespace VtsApp
             if (!ringList.Contains(almData)) ringList.Add(almData);
             almData.Notify = true;
             almData.AlarmRing = true;
+            SetTimeForeground();
 
             // ダイアログ (表示しない設定でも画面外に置き、鳴動時間で閉じる)
             bool isDisp = almData.IsMaiji ? cmn.MaijiDisp : almData.IsTimer || almData.IsQuick ? cmn.TimerDisp : cmn.NormalDisp;
@@ -260,6 +261,7 @@ namespace VtsApp
                 if (almData.IsSnooze && !isSnoozeOff) snoozeList[almData] = RealDateTime.AddSeconds(almData.SnoozeInterval > 0 ? almData.SnoozeInterval : 180);
             }
             ringList.Clear();
+            SetTimeForeground();
             if (isSnoozeOff) snoozeList.Clear();
             foreach (MessageDialog dlg in ChildDlgList.OfType<MessageDialog>().Where(d => d.AlmData != null).ToList())
             {
@@ -273,7 +275,6 @@ namespace VtsApp
         /// </summary>
         public void StopAlarmThreadList()
         {
-            snoozeList.Clear();
             urlCheckList.Clear();
             AlarmStop();
             snoozeList.Clear();

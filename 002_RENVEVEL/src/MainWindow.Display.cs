@@ -22,10 +22,6 @@ namespace VtsApp
         private const int WS_EX_LAYERED = 0x80000;
         private const uint LWA_ALPHA = 0x2;
         [DllImport("user32.dll")]
-        private static extern int GetWindowLong(IntPtr hWnd, int nIndex);
-        [DllImport("user32.dll")]
-        private static extern int SetWindowLong(IntPtr hWnd, int nIndex, int dwNewLong);
-        [DllImport("user32.dll")]
         private static extern bool SetLayeredWindowAttributes(IntPtr hWnd, uint crKey, byte bAlpha, uint dwFlags);
 
         /// <summary>ゲームモードでポイントされたときに隠れている時間 (秒)</summary>
@@ -140,6 +136,7 @@ namespace VtsApp
             // ゲームモード: ポイントされると数秒間隠れる
             IsGameMode = data.GameMode;
             menuGameModeIcon.Visibility = data.GameMode ? Visibility.Visible : Visibility.Collapsed;
+            menuMuteIcon.Visibility = data.IsMute ? Visibility.Visible : Visibility.Collapsed;
 
             // 手前に表示する
             Topmost = data.TopMost;
@@ -176,11 +173,11 @@ namespace VtsApp
             IntPtr hwnd = new WindowInteropHelper(this).Handle;
             if (hwnd == IntPtr.Zero) return;   // ハンドルができたとき(SourceInitialized)に設定する
 
-            int exStyle = GetWindowLong(hwnd, GWL_EXSTYLE) & ~WS_EX_TRANSPARENT;
+            int exStyle = CmnProc.GetWindowLong(hwnd, GWL_EXSTYLE) & ~WS_EX_TRANSPARENT;
             // 透過できるウインドウは元からWS_EX_LAYERED。それ以外はクリックスルーの間だけ付ける
             if (!AllowsTransparency) exStyle &= ~WS_EX_LAYERED;
             if (DispData.ClickThroughMode) exStyle |= WS_EX_TRANSPARENT | WS_EX_LAYERED;
-            SetWindowLong(hwnd, GWL_EXSTYLE, exStyle);
+            CmnProc.SetWindowLong(hwnd, GWL_EXSTYLE, exStyle);
             // WS_EX_LAYERED を付けたウインドウは不透過度を設定しないと表示されない
             if (DispData.ClickThroughMode && !AllowsTransparency) SetLayeredWindowAttributes(hwnd, 0, 255, LWA_ALPHA);
         }

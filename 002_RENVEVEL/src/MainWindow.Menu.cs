@@ -131,7 +131,7 @@ namespace VtsApp
         {
             ConfigVM.CommonData.IsMute = !ConfigVM.CommonData.IsMute;
             ConfigVM.CommonData.SaveCommonData();
-            menuMuteIcon.Visibility = ConfigVM.CommonData.IsMute ? Visibility.Visible : Visibility.Collapsed;
+            UpdateWindow();
             if (IsMute) StopSound();
         }
 

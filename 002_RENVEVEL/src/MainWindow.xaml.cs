@@ -141,7 +141,6 @@ namespace VtsApp
             Height = ConfigVM.CommonData.Height;
 
             InitWindow();
-            menuMuteIcon.Visibility = ConfigVM.CommonData.IsMute ? Visibility.Visible : Visibility.Collapsed;
             DataContext = this;
 
             // 起動時のバージョンチェック (新しいバージョンがあるときだけ知らせる)
@@ -169,7 +168,6 @@ namespace VtsApp
             if (disp.Date != ymdDate) UpdateYmdString(!DispData.RealTimeShow);
 
             CheckAlarm();
-            SetTimeForeground();
         }
 
         /// <summary>
@@ -230,7 +228,7 @@ namespace VtsApp
         }
 
         /// <summary>
-        /// 設定画面を表示する。OKで保存された設定を時計に反映する
+        /// 設定画面を表示する。OKで保存された設定は、設定画面が閉じるとき (VtsClockCommonData = null) に時計に反映される
         /// </summary>
         public void ConfigDlgDisp()
         {
@@ -238,8 +236,6 @@ namespace VtsApp
             var dlg = new ConfigDlg(this);
             dlg.ShowDialog();
             TempCmnData = null;
-            UpdateWindow();
-            UpdateYmdString(!DispData.RealTimeShow);
         }
 
         /// <summary>
