@@ -257,6 +257,16 @@ namespace RENVEVEL
         }
 
         /// <summary>
+        /// くり返しタイマーの次の終了時刻: 終了時刻 (end) から同じ長さ (span) ずつ進めた、今 (now) より後の最初の時刻。
+        /// 止まっていた間に過ぎた回は鳴らさない
+        /// </summary>
+        public static DateTime NextTimerEnd(DateTime end, TimeSpan span, DateTime now)
+        {
+            long skip = span.Ticks > 0 && now > end ? (now - end).Ticks / span.Ticks : 0;
+            return end + new TimeSpan(span.Ticks * (skip + 1));
+        }
+
+        /// <summary>
         /// アラーム履歴の1行 (page,index,ページ名,種類,名前,yyyy,MM,dd,HH,mm,ss,@VTS70@)。ページなし (クイックタイマー等) は page 99
         /// </summary>
         public static string GetAlarmHistoryLine(int page, int index, string pageName, string type, string name, DateTime dt)

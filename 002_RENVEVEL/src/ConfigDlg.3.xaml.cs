@@ -532,7 +532,7 @@ namespace RENVEVEL
             //休暇モードの開始日から終了日の間に本日が入っていたら休暇中モードを設定する
             mainWindow.IsVacationDate = false;
             // Vacation mode starts or stops at once if today falls within the period, with both
-            // days included. After Clear both dates are MinValue, so today is never inside.
+            // days included, while this dialog is open; when it closes, the saved dates decide.
             if (DateTime.Now.Date >= ConfigDlgCmnData.VacationDateStart.Date && DateTime.Now.Date <= ConfigDlgCmnData.VacationDateEnd.Date)
             {
                 mainWindow.IsVacationDate = true;

@@ -70,7 +70,7 @@ namespace RENVEVEL
 			btnClear_Click(null,null);
 			if(almData != null)
             {
-				switch (almData.AlmType)
+				switch (almData.AlmType & ~(ConfigAlarmData.ALM_VIRTUAL | ConfigAlarmData.ALM_USER))
 				{
 					case ConfigAlarmData.ALM_NORMAL:
 						{

@@ -86,7 +86,7 @@ namespace VtsApp
             checkDate = now.Date;
             CmnProc.AddSyukujituList(now.Year, now.Year + 1);
             ConfigCommonData cmn = ConfigVM.CommonData;
-            IsVacationDate = now.Date >= cmn.VacationDateStart.Date && now.Date <= cmn.VacationDateEnd.Date;
+            IsVacationDate = IsVacationToday(now);
             if (!IsVacationDate) return;
 
             if (cmn.VacationOperation == ConfigCommonData.OPERATION_FORCE_POWER_OFF)
@@ -102,6 +102,9 @@ namespace VtsApp
                 Dispatcher.BeginInvoke(new Action(() => App?.Shutdown()));
             }
         }
+
+        /// <summary>保存された休暇期間 (開始日と終了日を含む) に今日が入るか</summary>
+        private bool IsVacationToday(DateTime now) => now.Date >= ConfigVM.CommonData.VacationDateStart.Date && now.Date <= ConfigVM.CommonData.VacationDateEnd.Date;
 
         /// <summary>
         /// URL監視: 間隔 (SnoozeInterval秒) ごとにURLを読み、検索ワード (Memo) が見つかったら鳴らして監視を終える
@@ -162,10 +165,10 @@ namespace VtsApp
                 almData.TimerActive = false;
                 if (almData.IsRepeat && !almData.IsQuick)
                 {
-                    // 終了時刻から同じ長さでもう一度
+                    // 終了時刻から同じ長さでもう一度 (起動が遅れて過ぎた回は飛ばし、今より後の最初の終了時刻へ)
                     TimeSpan span = almData.AlarmDateTime - almData.AlarmDateTimeS;
-                    almData.AlarmDateTimeS = almData.AlarmDateTime;
-                    almData.AlarmDateTime = almData.AlarmDateTime + span;
+                    almData.AlarmDateTime = CmnProc.NextTimerEnd(almData.AlarmDateTime, span, RealDateTime);
+                    almData.AlarmDateTimeS = almData.AlarmDateTime - span;
                     almData.TimerActive = true;
                     almData.IsCoolTimeOK = true;
                 }

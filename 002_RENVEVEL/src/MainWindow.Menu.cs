@@ -169,10 +169,10 @@ namespace VtsApp
             else if (ctrl && key == cmn.KeyBoardZoom) ToggleZoom();
             else if (ctrl && key == cmn.KeyStamp) WriteTimeStamp();
             else if (ctrl && key == cmn.KeyQuickTimer) menuQuickTimer_Click(null, null);
+            else if ((ctrl || mod == ModifierKeys.None) && key == cmn.KeyAlmStop) AlarmStop();  // Ctrl 付きはスヌーズ解除
             else if (mod != ModifierKeys.None) return;
             else if (key == cmn.KeyMini) ChangeWindowState(WindowState.Minimized);
             else if (key == cmn.KeyRes) RestoreSize();
-            else if (key == cmn.KeyAlmStop) AlarmStop();
             else if (key == cmn.KeyConfig) ConfigDlgDisp();
             else if (key == cmn.KeyDefault) LoadDefaultPosition(0);
             else if (key == cmn.KeyDefault2) LoadDefaultPosition(1);

@@ -61,14 +61,14 @@ namespace VtsApp
             set => tempCmnData = value;
         }
         private ConfigCommonData tempCmnData;
-        /// <summary>設定画面のプレビュー中の共通設定 (null:ConfigVM.CommonDataを表示。設定画面が閉じてnullになったら表示を戻す)</summary>
+        /// <summary>設定画面のプレビュー中の共通設定 (null:ConfigVM.CommonDataを表示。設定画面が閉じてnullになったら表示と休暇中の判定を保存された設定に戻す)</summary>
         public ConfigCommonData VtsClockCommonData
         {
             get => vtsClockCommonData;
             set
             {
                 vtsClockCommonData = value;
-                if (value == null) UpdateWindow();
+                if (value == null) { IsVacationDate = IsVacationToday(RealDateTime); UpdateWindow(); }
             }
         }
         private ConfigCommonData vtsClockCommonData;

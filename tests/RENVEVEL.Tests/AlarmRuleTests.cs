@@ -64,6 +64,19 @@ namespace RENVEVEL.Tests
         }
 
         [Fact]
+        public void RepeatingTimerStartedLateRingsOnceAndGoesToTheNextEndAfterNow()
+        {
+            var end = new DateTime(2025, 3, 10, 10, 0, 0);
+            var span = TimeSpan.FromMinutes(30);
+            Assert.Equal(end.AddMinutes(30), CmnProc.NextTimerEnd(end, span, end.AddSeconds(1)));   // 時間どおり
+            // 8時間遅れて起動: 過ぎた16回は鳴らさず、次の終了は今より後
+            DateTime next = CmnProc.NextTimerEnd(end, span, end.AddHours(8).AddMinutes(10));
+            Assert.Equal(end.AddHours(8).AddMinutes(30), next);
+            Assert.False(CmnProc.IsTimerEnd(true, true, next, end.AddHours(8).AddMinutes(10).AddSeconds(1)));
+            Assert.Equal(end.AddHours(8).AddMinutes(30), CmnProc.NextTimerEnd(end, span, end.AddHours(8)));  // ちょうど終了時刻
+        }
+
+        [Fact]
         public void HistoryLineIsReadBackAsGenericDlgReadsIt()
         {
             string line = CmnProc.GetAlarmHistoryLine(2, 31, "セット,3", "毎時アラーム", "朝,会", new DateTime(2025, 3, 10, 7, 5, 9));
