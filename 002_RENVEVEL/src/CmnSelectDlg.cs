@@ -186,8 +186,7 @@ namespace RENVEVEL
             }
             else if (this.Mode != MODE_LANG)
             {
-                // In day mode SelectIndex ends up holding the parsed offset, such as -3, not the
-                // list index written by cmbSelect_SelectionChanged.
+                // In day mode SelectIndex holds the parsed offset, such as -3.
                 SelectIndex = int.Parse(cmbSelect.Text);
             }
 
@@ -216,8 +215,9 @@ namespace RENVEVEL
             ComboBox cb = sender as ComboBox;
 
             // This runs on every selection change, including those made in the constructor, so
-            // SelectIndex always tracks the current index until OK replaces it in day mode.
-            SelectIndex = cb.SelectedIndex;
+            // SelectIndex tracks the current index. In day mode only OK sets it, to the offset,
+            // so closing without OK shifts nothing.
+            if (Mode == MODE_LANG || Mode == MODE_USER_ALARM) SelectIndex = cb.SelectedIndex;
         }
     }
 }

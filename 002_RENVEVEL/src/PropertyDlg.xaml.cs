@@ -229,6 +229,9 @@ namespace RENVEVEL
                 urlKansi.Visibility = Visibility.Visible;
                 panelCmd.Visibility = Visibility.Hidden;
                 chkRepeat.Visibility = Visibility.Hidden;
+                lblInterval.Visibility = Visibility.Visible;
+                txtInterval.Visibility = Visibility.Visible;
+                lblSecond.Visibility = Visibility.Visible;
                 repeatArea.Visibility = Visibility.Hidden;
                 memoArea.Visibility = Visibility.Hidden;
             }
@@ -475,10 +478,11 @@ namespace RENVEVEL
             {
                 txtProgressBarColor.Text = AlmData.ProgressColorVal;
             }
+            // The tab caption is rebuilt on each call: it starts empty, or with the user-defined
+            // mark, and the kind's name is appended below.
+            lblTabName.Content = "";
             if (AlmData.IsUser)
             {
-                // The tab caption is rebuilt with += on each call. It is only reset when the alarm
-                // is user defined, so for other alarms repeated calls keep appending text.
                 lblTabName.Content = Country.GetWord("ユーザー定義") + " ";
             }
             if (AlmData.IsNormal)
@@ -746,8 +750,8 @@ namespace RENVEVEL
             var dlg = new TargetValueSetting(mainWindow, AlmData, (int)this.Top, (int)this.Left);
             if (dlg.ShowDialog() == true)
             {
-                // Timer alarms use the first set of fields and all other types use the second.
-                if ((AlmData.AlmType & ConfigAlarmData.ALM_TIMER) != 0)
+                // Timer 1 uses the first set of fields and timer 2 the second.
+                if (AlmData.IsTimer1)
                 {
                     this.txtTimerHour1.Text = AlmData.TimerHour.ToString();
                     this.txtTimerMin1.Text = AlmData.TimerMin.ToString();
@@ -1046,7 +1050,10 @@ namespace RENVEVEL
                 }
                 else
                 {
-                    AlmData.AlarmDateTime = CalendarCtrlNormal.SelectedDate.Value;
+                    // The date comes at midnight, so the time of day is taken from the hour,
+                    // minute and second fields, as OK builds it.
+                    AlmData.AlarmDateTime = CalendarCtrlNormal.SelectedDate.Value.Date +
+                        new TimeSpan(CmnProc.toInt(AlmData.Hour, true), CmnProc.toInt(AlmData.Min, true), CmnProc.toInt(AlmData.Sec, true));
                 }
                 lblYmdNormal.Content = Country.GetYmdString(AlmData.AlarmDateTime);
 
