@@ -704,7 +704,7 @@ namespace RENVEVEL
             visibleFlg = CmnProc.IniFile.ReadBoolValue("COMMON", "ScreenInfoDisp", true); // ScreenInfo表示
             ScreenInfoDisp = visibleFlg ? Visibility.Visible : Visibility.Collapsed;
 
-            YmdDisp = CmnProc.IniFile.ReadBoolValue("COMMON", "YmdDisp", true);
+            YmdDisp = CmnProc.IniFile.ReadBoolValue("COMMON", "YmdDisp", false);
             SecDisp = CmnProc.IniFile.ReadBoolValue("COMMON", "SecDisp", false);        // 秒表示
             SecSizeNormal = CmnProc.IniFile.ReadBoolValue("COMMON", "SecSizeNormal", false);
             // SecSizeNormal must be read before this line, because the default rate depends on it:

@@ -404,10 +404,14 @@ namespace RENVEVEL
                 almData.ProgressStr = string.Format("{0}:{1:00}:{2:00}", almData.TimerHour, almData.TimerMin, almData.TimerSec);
 
                 // Writes the started entry into the main window's configuration at the entry's own
-                // page and index, then saves it there.
-                mainWindow.ConfigVM.AlarmPage[almData.Page].AlarmData[almData.Index] = almData;
+                // page and index, then saves it there. A user alarm added in this dialog is not in
+                // that list yet: it reaches the main window and the INI with its page at OK.
+                if (almData.Index < mainWindow.ConfigVM.AlarmPage[almData.Page].AlarmData.Count)
+                {
+                    mainWindow.ConfigVM.AlarmPage[almData.Page].AlarmData[almData.Index] = almData;
 
-                mainWindow.ConfigVM.AlarmPage[almData.Page].AlarmData[almData.Index].SaveALM(true);
+                    mainWindow.ConfigVM.AlarmPage[almData.Page].AlarmData[almData.Index].SaveALM(true);
+                }
 
                 almData.OnPropertyChanged("TimerYMDHMS");
                 almData.OnPropertyChanged("ProgressStr");
