@@ -70,7 +70,7 @@ namespace RENVEVEL
 			btnClear_Click(null,null);
 			if(almData != null)
             {
-				switch (almData.AlmType & ~(ConfigAlarmData.ALM_VIRTUAL | ConfigAlarmData.ALM_USER))
+				switch (almData.GetAlarmType())  // 種類 (バーチャル・ユーザー定義のビットを除く)
 				{
 					case ConfigAlarmData.ALM_NORMAL:
 						{
