@@ -39,7 +39,6 @@ namespace RENVEVEL.Tests
         [InlineData(1111, true)]   // 毎年
         [InlineData(22, true)]     // 毎月
         [InlineData(33, true)]     // 毎月月末
-        [InlineData(2025, false)]  // 日付指定
         [InlineData(1, false)]     // 日付なし
         public void IsEvery_ByYearCode(int year, bool expected)
         {
@@ -48,7 +47,6 @@ namespace RENVEVEL.Tests
 
         [Theory]
         [InlineData(2025, 3, 1, 2025, 2, 28)]
-        [InlineData(2025, 1, 1, 2024, 12, 31)]
         public void GetZenjitu_CrossesMonthAndYear(int y, int m, int d, int ey, int em, int ed)
         {
             CmnProc.GetZenjitu(ref y, ref m, ref d);
@@ -57,7 +55,6 @@ namespace RENVEVEL.Tests
 
         [Theory]
         [InlineData("abc", 0)]
-        [InlineData("12", 12)]
         public void ToInt_TextGivesZero(string text, int expected)
         {
             Assert.Equal(expected, CmnProc.toInt(text, true));

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -74,6 +75,32 @@ namespace RENVEVEL.Tests
             }
             finally
             {
+                Country.Lang = Country.Language.Jp;
+            }
+        }
+
+        // 年の値: 1111 毎年, 22 毎月, 33 毎月月末, 2000年以降は日付, 1 日付なし
+        [Theory]
+        [InlineData(1111, "EveryYear03/10Day")]
+        [InlineData(22, "EveryMon10Day")]
+        [InlineData(33, "EveryMonEndOfMon")]
+        [InlineData(2025, "03-10-2025(Mon)")]
+        [InlineData(1, "")]
+        public void YmdStringFollowsTheYearCode(int year, string expected)
+        {
+            TestIni.Use("[COMMON]\r\nCountryLanguage=1\r\n");
+            Country.Lang = Country.Language.None;
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            try
+            {
+                Country.Init();
+
+                Assert.Equal(expected, Country.GetYmdString(new DateTime(year, 3, 10, 7, 0, 0)));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
                 Country.Lang = Country.Language.Jp;
             }
         }
