@@ -1,8 +1,10 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using Utilities;
 using Xunit;
 
@@ -62,6 +64,70 @@ namespace RENVEVEL.Tests
         }
 
         [Fact]
+        public void SectionsAreWrittenRenamedAndDeletedByTheirNameWithOrWithoutBrackets()
+        {
+            var ini = TestIni.Use("[ALARM01]\r\nALM01=a\r\n[ALARM02]\r\nALM01=b\r\n[ALARM03]\r\nALM01=c\r\n");
+
+            Assert.True(ini.WriteValue("[ALARM04]", "ALM01", "d"));
+            ini.DeleteSection("[ALARM03]");
+            // the new name is taken: the rename fails and the old section stays
+            Assert.False(ini.ModifySectionName("ALARM01", "ALARM02"));
+            ini.SaveINI(false);
+
+            var again = new IniFileOperation(ini.IniFileName);
+            Assert.Equal("d", again.ReadValue("ALARM04", "ALM01"));
+            Assert.False(again.IsExistSection("ALARM03"));
+            Assert.Equal("a", again.ReadValue("ALARM01", "ALM01"));
+            Assert.Equal("b", again.ReadValue("ALARM02", "ALM01"));
+        }
+
+        [Fact]
+        public void AnIniThatCouldNotBeReadIsNotOverwritten()
+        {
+            string path = TestIni.NewPath();
+            File.WriteAllText(path, "[COMMON]\r\nCountryLanguage=3\r\n", Encoding.UTF8);
+            IniFileOperation ini;
+            using (File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            {
+                ini = new IniFileOperation(path);
+            }
+
+            Assert.False(ini.SaveINI(false));
+            Assert.Contains("CountryLanguage=3", File.ReadAllText(path));
+        }
+
+        [Fact]
+        public void AFullLogIsArchivedBesideItWithNoLineLost()
+        {
+            string dir = Path.GetDirectoryName(TestIni.NewPath());
+            string logFile = Utilities.Logger.LogFile;
+            int lineMax = Utilities.Logger.LogLineMax;
+            Utilities.Logger.LogFile = Path.Combine(dir, "VTS.log");
+            Utilities.Logger.Init(true, false, 3);
+            try
+            {
+                for (int i = 0; i < 5; i++) Utilities.Logger.LogWrite("", 0, "line {0}", i);
+                // the log is moved aside to VTS.log.tmp while it is archived
+                Assert.True(SpinWait.SpinUntil(() => Directory.GetFiles(dir, "VTSLOG_*.zip").Length == 1
+                    && !File.Exists(Utilities.Logger.LogFile + ".tmp"), 5000));
+
+                int lines = File.Exists(Utilities.Logger.LogFile) ? File.ReadAllLines(Utilities.Logger.LogFile).Length : 0;
+                using (var zip = ZipFile.OpenRead(Directory.GetFiles(dir, "VTSLOG_*.zip")[0]))
+                {
+                    foreach (var entry in zip.Entries)
+                        using (var reader = new StreamReader(entry.Open()))
+                            lines += reader.ReadToEnd().Split('\n', StringSplitOptions.RemoveEmptyEntries).Length;
+                }
+                Assert.Equal(5, lines);
+            }
+            finally
+            {
+                Utilities.Logger.LogFile = logFile;
+                Utilities.Logger.LogLineMax = lineMax;
+            }
+        }
+
+        [Fact]
         public void GetWordFollowsTheLanguageOfTheIni()
         {
             TestIni.Use("[COMMON]\r\nCountryLanguage=1\r\n");
@@ -72,6 +138,11 @@ namespace RENVEVEL.Tests
 
                 Assert.Equal("Exit", Country.GetWord("終了"));
                 Assert.Equal("表にない語", Country.GetWord("表にない語"));
+
+                // the Korean past-date prompt asks whether to move the alarm to next year
+                Country.Lang = Country.Language.Kor;
+                Country.Init();
+                Assert.EndsWith("?", Country.GetWord("過去の日付が指定されています\r\n次年の同日に再設定しますか？"));
             }
             finally
             {

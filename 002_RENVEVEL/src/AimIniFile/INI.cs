@@ -39,6 +39,11 @@ namespace AimIniFile
         private string iniFileName = "";
 
         /// <summary>
+        /// 読込みに失敗したか(失敗したらファイルを上書きしない)
+        /// </summary>
+        private bool isLoadError = false;
+
+        /// <summary>
         /// SectionInfoを格納するリスト
         /// </summary>
         public List<SectionInfo> SecInfoList { get; set; } = new List<SectionInfo>();
@@ -127,9 +132,8 @@ namespace AimIniFile
         {
             int ret = value;
             string str = ReadValue(section, key, value.ToString());
-            // A failed parse sets ret to 0, not to the default, so "abc" reads as 0 even when
-            // value is 5.
-            int.TryParse(str, out ret);
+            // A failed parse gives the default, so "abc" reads as 5 when value is 5.
+            if (!int.TryParse(str, out ret)) ret = value;
 
             return ret;
         }
@@ -145,9 +149,9 @@ namespace AimIniFile
         {
             double ret = value;
             string str = ReadValue(section, key, value.ToString());
-            // As in ReadIntValue, an unparsable string gives 0.0 rather than the default; parsing
-            // uses the current culture, matching WriteDoubleValue.
-            double.TryParse(str, out ret);
+            // As in ReadIntValue, an unparsable string gives the default; parsing uses the
+            // current culture, matching WriteDoubleValue.
+            if (!double.TryParse(str, out ret)) ret = value;
 
             return ret;
         }
@@ -212,11 +216,11 @@ namespace AimIniFile
                 }
 
                 var item = sec.Items.Where(x => x.Key.ToUpper() == key.ToUpper()).FirstOrDefault();
-                if (item.Key == null || item.Key == "")
+                if (item.Key == null)
                 {
                     AddKey(section, key);
-                    // After AddKey the key exists, so this recursive call takes the update branch;
-                    // if AddKey failed silently, the recursion would not end.
+                    // After AddKey the key exists (an empty key too), so this recursive call takes
+                    // the update branch; if AddKey failed silently, the recursion would not end.
                     WriteValue(section, key, value, flash);
                 }
                 else
@@ -517,6 +521,9 @@ namespace AimIniFile
                 // disk.
                 if (!File.Exists(iniFileName)) File.Create(iniFileName).Close();
 
+                // 再読込みでセクションが重複しないよう、読み直す前に空にする
+                SecInfoList.Clear();
+                isLoadError = false;
                 bool isDup = false;
                 var secList = new List<string>();
 
@@ -587,6 +594,8 @@ namespace AimIniFile
             }
             catch (Exception ex)
             {
+                // 読めなかったファイルを空の内容で上書きしないよう、保存を止める
+                isLoadError = true;
                 Logger.LogWrite(Logger.__FILE__, Logger.__LINE__, "LoadINI() error {0}", ex.Message);
             }
         }
@@ -597,6 +606,7 @@ namespace AimIniFile
         public bool SaveINI()
         {
             int i = 0;
+            if (isLoadError) return false;
 
             try
             {

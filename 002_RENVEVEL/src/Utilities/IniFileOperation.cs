@@ -28,6 +28,7 @@ namespace Utilities
     {
         public string IniFileName { get; set; } = "";
         public bool IsUpperDistinction { get; set; } = false;
+        private bool isLoadError = false; // 読込み失敗時はファイルを上書きしない
         public Dictionary<string, SectionInfo> SecDict { get; set; }
 
         private const string CRLF = "\r\n";
@@ -113,9 +114,8 @@ namespace Utilities
         {
             int i = value;
             string str = ReadValue(section, key, value.ToString()); // string型で値を取得する
-            // TryParse writes 0 to i when it fails, so unparsable text yields 0, not the default.
-            // The text is parsed with the current culture.
-            int.TryParse(str, out i);
+            // Unparsable text yields the default. The text is parsed with the current culture.
+            if (!int.TryParse(str, out i)) i = value;
             return i;
         }
 
@@ -125,8 +125,8 @@ namespace Utilities
             double d = value;
             string str = ReadValue(section, key, value.ToString()); // string型で値を取得する
             // Like WriteDoubleValue, this uses the current culture, so under a comma-decimal
-            // culture 1.5 is stored and read back as "1,5".
-            double.TryParse(str, out d);
+            // culture 1.5 is stored and read back as "1,5". Unparsable text yields the default.
+            if (!double.TryParse(str, out d)) d = value;
             return d;
         }
 
@@ -237,7 +237,7 @@ namespace Utilities
                 if (s != null) return;
 
                 SectionInfo s2 = new SectionInfo(IsUpperDistinction);
-                SecDict.Add(section, s2);
+                SecDict.Add(section.Trim('[', ']'), s2);
 
                 if (flash) SaveINI(false);
             }
@@ -307,7 +307,7 @@ namespace Utilities
                 SectionInfo s = GetSection(section);
                 if (s == null) return;
 
-                SecDict.Remove(section);
+                SecDict.Remove(section.Trim('[', ']'));
 
                 if (flash) SaveINI(false);
             }
@@ -347,8 +347,9 @@ namespace Utilities
                 SectionInfo s = GetSection(oldSection);
                 if (s == null) return false;
 
-                SecDict.Remove(oldSection);
-                SecDict.Add(newSection, s);
+                // 新しい名前が既にあれば Add が投げるので、元のセクションは消さずに残す
+                SecDict.Add(newSection.Trim('[', ']'), s);
+                SecDict.Remove(oldSection.Trim('[', ']'));
 
                 if (flash) SaveINI(false);
 
@@ -513,6 +514,8 @@ namespace Utilities
 
                 // INIファイルの読み込み
                 var lines = File.ReadAllLines(IniFileName, System.Text.Encoding.UTF8);
+                SecDict.Clear(); // 再読込みでは古い値を残さない
+                isLoadError = false;
                 SectionInfo currentSection = null;
 
                 foreach (var rawLine in lines)
@@ -561,6 +564,7 @@ namespace Utilities
             }
             catch (Exception e)
             {
+                isLoadError = true;
                 Logger.LogWrite(Logger.__FILE__,Logger.__LINE__, "LoadINI() error {0}",e.Message);
             }
         }
@@ -587,6 +591,7 @@ namespace Utilities
         // iniファイルテーブルの書込
         public bool SaveINI(bool isRefresh = false)
         {
+            if (isLoadError) return false; // 読めなかったファイルを空の内容で上書きしない
             // WriteAllText overwrites the file anyway; isRefresh additionally deletes it and
             // recreates it first.
             if (isRefresh) CreareINI();

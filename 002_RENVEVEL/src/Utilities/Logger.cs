@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
+using System.Threading;
 using System.Threading.Tasks;
 using RENVEVEL;
 
@@ -40,6 +41,7 @@ namespace Utilities
         /// </summary>
         public static int LogLineMax { get; set; }
         public static bool IsAutoCompress { get; set; } = true;
+        private static int isCompressing = 0; // 圧縮タスクを二重に起動しない
 
         public static void Init(bool logOutput, bool outPutFilenNme = false, int logLineMax = 20000)
         {
@@ -105,21 +107,26 @@ namespace Utilities
 
             //圧縮ログの生成チェック。
             if (File.ReadAllLines(LogFile).Length < LogLineMax) return;
+            if (Interlocked.Exchange(ref isCompressing, 1) == 1) return;
 
-            //出力ファイル名はたとえば、VTSLOG_202112020900.zip
+            //出力ファイル名はたとえば、VTSLOG_202112020900.zip (ログと同じフォルダ)
             Task.Run(() => {
-                string outPutFileName = Directory.GetCurrentDirectory() + @"\VTSLOG_" + DateTime.Now.ToString("yyyyMMddHHmm") + ".zip";
+                string outPutFileName = Path.Combine(Path.GetDirectoryName(LogFile), "VTSLOG_" + DateTime.Now.ToString("yyyyMMddHHmm") + ".zip");
+                // The log is moved aside first, so lines written while it is archived go to a new
+                // log and are not lost.
+                string workFile = LogFile + ".tmp";
+                File.Move(LogFile, workFile);
                 // The archive name changes only once a minute. Update mode opens an existing
                 // archive, so a second rollover in the same minute adds another VTS.log entry to
                 // it.
                 using (ZipArchive archive = ZipFile.Open(outPutFileName, ZipArchiveMode.Update))
                 {
-                    archive.CreateEntryFromFile(@".\VTS.log", "VTS.log", CompressionLevel.Optimal);
+                    archive.CreateEntryFromFile(workFile, "VTS.log", CompressionLevel.Optimal);
                 }
 
-                // Truncates the log after archiving so it starts again empty.
-                File.Create(LogFile).Close();
-            });
+                // The archived copy is deleted, so the log starts again empty.
+                File.Delete(workFile);
+            }).ContinueWith(t => isCompressing = 0);
         }
 
 
