@@ -634,7 +634,7 @@ namespace RENVEVEL
 
             o.AlarmTime = AlarmTime;
             o.AlarmWhenSearchWordIsFoundInMonitoringURL = AlarmWhenSearchWordIsFoundInMonitoringURL;
-            IsModify = false;
+            o.IsModify = false;
             return o;
         }
 
@@ -925,11 +925,11 @@ namespace RENVEVEL
                 IsSnooze = false;
             }
             SnoozeInterval = Convert.ToInt32(s[j++]);
-            almFile[0] = s[j++];
+            almFile[0] = s[j++].Replace("@VTSCONMMA@", ",");
 
-            almFile[1] = s[j++];
+            almFile[1] = s[j++].Replace("@VTSCONMMA@", ",");
             Action = Convert.ToInt32(s[j++], 16);
-            Command = s[j++];
+            Command = s[j++].Replace("@VTSCONMMA@", ",");
             ProgressColor = s[j++];
             if (almFile[0].Length == 0) almFile[0] = @"C:\Windows\Media\Alarm01.wav";
             if (almFile[1].Length == 0) almFile[1] = @"C:\Windows\Media\Alarm02.wav";
@@ -939,7 +939,7 @@ namespace RENVEVEL
             {
                 TargetVal = int.Parse(s[j++]);
                 CurrentVal = int.Parse(s[j++]);
-                GainVal = double.Parse(s[j++]);
+                GainVal = double.Parse(s[j++].Replace("@VTSCONMMA@", ","));
             } else
             {
                 TargetVal = 60;
@@ -955,7 +955,7 @@ namespace RENVEVEL
             Memo = Memo.Replace("@VTSCONMMA@", ",");
             IsMark = s.Count() > j ? (s[j++].ToLower() == "true") ? true : false : false;
             MarkColor = s.Count() > j ? s[j++] : "Pink";
-            Url = s.Count() > j ? s[j++] : "";
+            Url = s.Count() > j ? s[j++].Replace("@VTSCONMMA@", ",") : "";
             // This field is read as true unless it is literally "false" or absent. SaveALM always
             // writes "False" in this position.
             ZumiAlarmRing = (s.Count() > j ? s[j++].ToLower() == "false" ? false : true : true) ? true : false;
@@ -1066,13 +1066,13 @@ namespace RENVEVEL
             str += r;   // アラーム停止後のスヌーズ動作
             r = $",{SnoozeInterval}";
             str += r;   // スヌーズ間隔
-            r = $",{almFile[0]}";
+            r = $",{almFile[0].Replace(",", "@VTSCONMMA@")}";
             str += r;   // 鳴動時ファイル名
-            r = $",{almFile[1]}";
+            r = $",{almFile[1].Replace(",", "@VTSCONMMA@")}";
             str += r;   // 鳴動時ファイル名
             r = $",{Action:X}";
             str += r;
-            r = $",{Command}";
+            r = $",{Command.Replace(",", "@VTSCONMMA@")}";
             str += r;
             r = $",{ProgressColor}";
             str += r;
@@ -1080,7 +1080,7 @@ namespace RENVEVEL
             str += r;
             r = $",{CurrentVal}";
             str += r;
-            r = $",{GainVal}";
+            r = $",{GainVal.ToString().Replace(",", "@VTSCONMMA@")}";
             str += r;
             // The memo escapes commas and CRLF in the same way LoadALM reverses them.
             string r4 = Memo.Replace(",", "@VTSCONMMA@");
@@ -1092,7 +1092,7 @@ namespace RENVEVEL
             str += r;
             r = $",{MarkColor}";
             str += r;
-            r = $",{Url}";
+            r = $",{Url?.Replace(",", "@VTSCONMMA@")}";
             str += r;   // URL
 
             // 20190428 バージョン2.4以降,追加分

@@ -86,8 +86,8 @@ namespace RENVEVEL
                 string key = string.Format("ALM{0:00}", cnt + 1);
                 while (CmnProc.IniFile.IsExistKey(section, key))
                 {
-                    // These extra entries are built without isConv.
-                    this.AlarmData.Add(new ConfigAlarmData(this.mainWindow, this, page, mode));
+                    // These extra entries are converted in the same way as the first 105.
+                    this.AlarmData.Add(new ConfigAlarmData(this.mainWindow, this, page, mode, isConv));
                     cnt++;
                     // Stops at the first missing number. If ALM106 is missing, ALM107 and beyond
                     // are never loaded.

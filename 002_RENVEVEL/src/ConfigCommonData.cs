@@ -342,10 +342,8 @@ namespace RENVEVEL
         public ConfigCommonData Clone()
         {
             // The new instance runs the constructor. That reads the whole settings file again and
-            // calls Logger.Init again before the fields below overwrite the loaded values. Any
-            // member not copied below keeps the value read from the file, not the value held by
-            // this instance. That includes MaijiDisp, MaijiAlarmTime, TimerDisp, TimerAlarmTime,
-            // KeyLock, KeyDefault, KeyDefault2, LogOutPutFileName and LogLineMax.
+            // calls Logger.Init again before the fields below overwrite the loaded values. Every
+            // member is copied below, so the clone holds this instance's values, not the file's.
             ConfigCommonData configCommonData = new ConfigCommonData(mainWindow);
 
             configCommonData.Version = Version;                     // バージョン情報
@@ -371,7 +369,13 @@ namespace RENVEVEL
             configCommonData.IsAlarmMuteOFF = IsAlarmMuteOFF;
             configCommonData.NormalDisp = NormalDisp;
             configCommonData.NormalAlarmTime = NormalAlarmTime;
+            configCommonData.MaijiDisp = MaijiDisp;
+            configCommonData.MaijiAlarmTime = MaijiAlarmTime;
+            configCommonData.TimerDisp = TimerDisp;
+            configCommonData.TimerAlarmTime = TimerAlarmTime;
             configCommonData.LogOut = LogOut;  // ログ出力開始
+            configCommonData.LogOutPutFileName = LogOutPutFileName;
+            configCommonData.LogLineMax = LogLineMax;
             configCommonData.TopMost = TopMost;  // 常に最前面
             configCommonData.Active = Active;                       // アラーム表示位置最前面時、操作ウィンドウをアクティブ化
             configCommonData.AlmPageMax = AlmPageMax;
@@ -401,6 +405,9 @@ namespace RENVEVEL
             configCommonData.KeyRes = KeyRes;  // ウィンドウ初期値キー
             configCommonData.KeyAlmStop = KeyAlmStop;  // アラームストップキー
             configCommonData.KeyConfig = KeyConfig;  // 設定ウィンドウ起動キー
+            configCommonData.KeyLock = KeyLock;  // キー操作できないウィンドウ解除キー
+            configCommonData.KeyDefault = KeyDefault;  // ウィンドウサイズ保存キー
+            configCommonData.KeyDefault2 = KeyDefault2;  // ウィンドウサイズ保存2キー
             configCommonData.KeyExit = KeyExit; // 終了キー
             configCommonData.XPos = XPos;                           // 前回起動時位置
             configCommonData.YPos = YPos;
@@ -467,7 +474,7 @@ namespace RENVEVEL
         {
             bool version22Flg = false;                   // 追加分初回チェック
             // バージョン
-            Version = CmnProc.IniFile.ReadValue("COMMON", "version", "0");
+            Version = CmnProc.IniFile.ReadValue("COMMON", "version", "");
 
             // バージョンチェック
             VersionCheck = CmnProc.IniFile.ReadBoolValue("COMMON", "VersionCheck", true);
