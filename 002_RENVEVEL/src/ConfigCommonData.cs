@@ -563,7 +563,7 @@ namespace RENVEVEL
             }
 
             // 旧バージョンの設定ファイルからの移行
-            if (System.IO.File.Exists(CmnProc.VtsIniPath) && Version.Length == 0)
+            if (CmnProc.IniFile.IsExistSection("COMMON") && Version.Length == 0)
             {
                 // 初回のみチェック
                 version22Flg = true;
