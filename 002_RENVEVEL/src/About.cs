@@ -64,6 +64,11 @@ namespace RENVEVEL
             {
                 return;
             }
+            // A new process has no window until it has started up, so the handle is read only
+            // once it waits for input. A process with no message loop, or one already gone, throws
+            // here and has no window to bring forward.
+            try { hProcess.WaitForInputIdle(); }
+            catch (System.InvalidOperationException) { return; }
             var hwnd = hProcess.MainWindowHandle;
 
             CmnProc.SetForegroundWindowA(hwnd);

@@ -45,8 +45,9 @@ namespace RENVEVEL
             if (IsInited)
             {
                 // This is the only place SelectedDate changes after construction. Closing with
-                // Escape or a click leaves the initial value for the caller.
-                SelectedDate = calMain.SelectedDate.Value;
+                // Escape or a click, or a cleared selection (Ctrl-click on the selected day), leaves
+                // the initial value for the caller.
+                SelectedDate = calMain.SelectedDate ?? SelectedDate;
                 Close();
             }
         }

@@ -220,14 +220,14 @@ namespace RENVEVEL
                 if (CmnProc.IsKeyDown(System.Windows.Input.Key.F10)) keyCode = 121;//F10が特殊キーとして認識されてしまう
             }
             // tmpKey holds the position, in keyArray, of the action that was just assigned. The
-            // conflict scan skips that slot so a key does not clash with itself. It stays 0 for
-            // Minimize and also when no box is waiting for a key.
-            int tmpKey = 0;
+            // conflict scan skips that slot so a key does not clash with itself. It is 0 for
+            // Minimize and stays -1 when no box is waiting for a key, and then no scan runs.
+            int tmpKey = -1;
 
             // The waiting box is found by comparing its text with the prompt string WARIATERU.
             // keyConfig_MouseDown calls OnInitDlg first, so at most one box shows the prompt at a
             // time.
-            if (this.txtKeyMini.Text == WARIATERU) { keyMini = keyCode; }
+            if (this.txtKeyMini.Text == WARIATERU) { tmpKey = 0; keyMini = keyCode; }
             else if (this.txtKeyRes.Text == WARIATERU) { tmpKey = 1; keyRes = keyCode; }
             else if (this.txtKeyStop.Text == WARIATERU) { tmpKey = 2; keyAlmStop = keyCode; }
             else if (this.txtKeyConfig.Text == WARIATERU) { tmpKey = 3; keyConfig = keyCode; }
@@ -248,7 +248,7 @@ namespace RENVEVEL
             // The scan stops at the first other action bound to the same code, and idx is left
             // pointing at it. If there is no match, idx ends at the array length and conflict
             // stays false.
-            for (idx = 0; idx < keyArray.Count(); idx++)
+            for (idx = 0; tmpKey >= 0 && idx < keyArray.Count(); idx++)
             {
                 if (tmpKey != idx)
                 {

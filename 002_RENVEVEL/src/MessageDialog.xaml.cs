@@ -446,8 +446,8 @@ namespace RENVEVEL
         {
             int key = KeyInterop.VirtualKeyFromKey(e.Key);
             // Escape or the configured alarm-stop key closes the dialog, and Result stays as it
-            // is, usually None. ConfigVM must not be null here.
-            if (e.Key == Key.Escape || key == mainWindow.ConfigVM.CommonData.KeyAlmStop)
+            // is, usually None. With no ConfigVM yet, only Escape closes it.
+            if (e.Key == Key.Escape || key == mainWindow.ConfigVM?.CommonData.KeyAlmStop)
             {               
                 e.Handled = true; // 上位にイベント伝播させない
                 this.Close();

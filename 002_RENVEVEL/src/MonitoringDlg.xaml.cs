@@ -255,9 +255,9 @@ namespace RENVEVEL
 
             if (mode != MODE_MESSAGEBOX)
             {
-                // Only the bit 1 case is stopped here, so a URL notice whose bit is clear keeps
-                // its sound playing.
-                if ((almData.UrlRenkei & 1) != 0)
+                // The same cases as the constructor: a price notice with bit 1 set, and every URL
+                // notice, whose sound always plays.
+                if (almData.Index > 89 || (almData.UrlRenkei & 1) != 0)
                 {
                     mainWindow.MonitoringAlm.Clock.Controller.Stop();
                     mainWindow.MonitoringAlm.Clock.Controller.Remove();

@@ -202,10 +202,11 @@ namespace RENVEVEL
                 if (mmf != null) mmf.Dispose();
                 if (mmva != null) mmva.Dispose();
 
-                CmnProc.MMDeviceClose();
-
                 Utilities.Logger.LogWrite(Utilities.Logger.__FILE__, Utilities.Logger.__LINE__, "VTS End !!");
             }
+            // The device is opened whether or not multi-launch is on, so it is closed outside the
+            // block above.
+            CmnProc.MMDeviceClose();
 
             mainWnd.StopAlarmThreadList();
 
