@@ -582,9 +582,9 @@ namespace RENVEVEL
 			foreach (TimeZoneInfo timeZoneInfo in timeZones)
 			{
 				TimeZoneInfo timeZone = TimeZoneInfo.FindSystemTimeZoneById(timeZoneInfo.Id);
-				TimeSpan offset = timeZone.BaseUtcOffset;
-				// Only BaseUtcOffset is used, so daylight saving is not applied to the shown time
-				// or offset.
+				// The offset at the current instant, so daylight saving is applied to the shown
+				// time and offset.
+				TimeSpan offset = timeZone.GetUtcOffset(ny);
 				DateTimeOffset tz = ny.ToOffset(offset);
 				if (timeZone.Id == "Tokyo Standard Time")
 				{
@@ -622,7 +622,21 @@ namespace RENVEVEL
 					index++;
 				}
 			}
-			listWorldTime!.ItemsSource = DlgData.WorldTimeList;
+			// While the shown zones stay the same, the shown rows are updated in place so the
+			// scroll position and selection are kept; a new source is set only when they change.
+			if (listWorldTime!.ItemsSource is List<GenericDlgData.WorldTime> shown &&
+				shown.Select(w => w.Name).SequenceEqual(DlgData.WorldTimeList.Select(w => w.Name)))
+			{
+				for (int i = 0; i < shown.Count; i++)
+				{
+					shown[i].Ymd = DlgData.WorldTimeList[i].Ymd;
+					shown[i].TimeSpan = DlgData.WorldTimeList[i].TimeSpan;
+					shown[i].Utc = DlgData.WorldTimeList[i].Utc;
+				}
+				listWorldTime.Items.Refresh();
+			}
+			else
+				listWorldTime.ItemsSource = DlgData.WorldTimeList;
 		}
 		#endregion
 
@@ -676,6 +690,9 @@ namespace RENVEVEL
 
 			var listItem = (ListBox)sender;
 			var d = (GenericDlgData.AlarmHistory)listItem.Items[listItem.SelectedIndex];
+			// A row without a page (quick timer, no 99 or more) has its reference button hidden
+			// and has nothing to open.
+			if (d.RefButtonVisibility != Visibility.Visible) return;
 			Button lbi = new Button();
 			lbi.CommandParameter = d.Key;
 			btnReference_Click(lbi, null!);
@@ -760,6 +777,7 @@ namespace RENVEVEL
 		private void listSyukujitu_MouseDoubleClick(object sender, MouseButtonEventArgs e)
 		{
 			var listItem = (ListBox)sender;
+			if (listItem.SelectedIndex < 0) return;
 			// These names must match the x:Name values in the XAML. The key has the same
 			// "list,position" form as the row Key.
 			string index = (listItem.Name == "listSyukujituThis") ? "0," + listItem.SelectedIndex.ToString() :

@@ -232,7 +232,8 @@ namespace RENVEVEL
         {
 			TextBox txtBox = sender as TextBox;
 			// The caret sits after the character just typed. At index 0 nothing was typed, which
-			// is also the case when code sets Text, so this branch skips those changes.
+			// is also the case when code sets Text, so this branch skips those changes; a
+			// deletion at the start is handled below.
 			if(txtBox.CaretIndex > 0)
             {
 				var idx = txtBox.CaretIndex;
@@ -253,6 +254,12 @@ namespace RENVEVEL
 					// their caret is then 0, so this does not recurse.
 					HMDConv(txtBox);
 				}
+			}
+			else if (txtBox.IsFocused)
+			{
+				// Deleting the first character or emptying the box also leaves the caret at 0.
+				// Only the box being edited has focus, so Text set by code is still skipped.
+				HMDConv(txtBox);
 			}
         }
 

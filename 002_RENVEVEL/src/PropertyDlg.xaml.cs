@@ -97,9 +97,9 @@ namespace RENVEVEL
                     int iYear = AlmData.AlarmDateTime.Year;
                     int iMonth = AlmData.AlarmDateTime.Month;
                     int iDay = AlmData.AlarmDateTime.Day;
-                    // Year 1111 marks an every-year alarm, so the current year is substituted to
-                    // build a date the calendar can show.
-                    if (AlmData.AlarmDateTime.Year == 1111)
+                    // Years 1111, 22 and 33 mark every-year, every-month and end-of-month alarms, so
+                    // the current year is substituted to build a date the calendar can show.
+                    if (CmnProc.IsEvery(AlmData))
                     {
                         iYear = DateTime.Now.Year;
                     }
@@ -921,7 +921,7 @@ namespace RENVEVEL
                 // and 3 and the caret at 8, the first end is 7 and the second is 12, so line 1 is
                 // chosen.
                 posStart += linelen[i] + 2;
-                if (posStart >= pos)
+                if (posStart > pos)
                 {
                     break;
                 }
@@ -933,7 +933,16 @@ namespace RENVEVEL
                 // Everything from the first "http" to the end of the line is used as the URL,
                 // including any trailing words.
                 string url = str[i].Substring(str[i].IndexOf("http"));
-                System.Diagnostics.Process.Start(url);
+                try
+                {
+                    System.Diagnostics.Process.Start(url);
+                }
+                catch (Exception ex)
+                {
+                    var dlg = new MessageDialog("VTS", ex.Message,
+                                 System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error, "", false, 0);
+                    dlg.ShowDialog();
+                }
             }
         }
         private void txt_TextChanged(object sender, TextChangedEventArgs e)
@@ -1066,14 +1075,14 @@ namespace RENVEVEL
             {
                 if (CalendarCtrl1.SelectedDate != DateTime.MinValue)
                 {
-                    lblYmdTimer1.Content = CalendarCtrl1.SelectedDate.ToString().Substring(0, 10);
+                    lblYmdTimer1.Content = CalendarCtrl1.SelectedDate?.ToShortDateString();
                 }
             }
             else if (calCtrl.Name == "CalendarCtrl2" && CalendarCtrl2 != null)
             {
                 if (CalendarCtrl2.SelectedDate != DateTime.MinValue)
                 {
-                    lblYmdTimer2.Content = CalendarCtrl2.SelectedDate.ToString().Substring(0, 10);
+                    lblYmdTimer2.Content = CalendarCtrl2.SelectedDate?.ToShortDateString();
                 }
             }
 
@@ -1124,7 +1133,7 @@ namespace RENVEVEL
             date = date.AddDays(dlg.SelectIndex);
             calCtrl.SelectedDate = new DateTime(date.Year, date.Month, date.Day);
             calCtrl.DisplayDate = new DateTime(date.Year, date.Month, date.Day);
-            lblYmdNormal.Content = calCtrl.SelectedDate.ToString().Substring(0, 10);
+            lblYmdNormal.Content = calCtrl.SelectedDate.Value.ToShortDateString();
         }
 
         private void btnClear_Click(object sender, RoutedEventArgs e)

@@ -305,7 +305,7 @@ namespace RENVEVEL
                                         mainWindow.QuickAlmData.AlarmDateTimeS.Second);
 
             //現在時刻
-            DateTime D3 = DateTime.Now;
+            DateTime D3 = mainWindow.RealDateTime;
 
             if (D1 < D3)
                 mainWindow.QuickAlmData.TimerActive = false;
