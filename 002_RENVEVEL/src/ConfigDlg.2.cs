@@ -59,9 +59,9 @@ namespace RENVEVEL
             public ComboBox comboYearMonth;
 
             /// <summary>
-            /// The constructor is private, so this class can only be created from inside itself.
+            /// The constructor is public, so the settings code can create the combo for an alarm row.
             /// </summary>
-            private ComboYearMonth() {
+            public ComboYearMonth() {
                 comboYearMonth = new ComboBox();
                 comboYearMonth.Items.Add(Country.GetWord("今年"));
                 comboYearMonth.Items.Add(Country.GetWord("毎年"));

@@ -103,12 +103,14 @@ namespace RENVEVEL
                                 // 2022, 2023 and stops at 2024-03-10.
                                 while (span.TotalSeconds > 0)
                                 {
-                                    // 日付チェック
-                                    if (!CmnProc.CheckDate(almData)) return;
+                                    // 日付チェック (翌年に無い日は補正する 例: 平年の2/29は2/28)
+                                    int y = almData.AlarmDateTime.Year + 1, m = almData.AlarmDateTime.Month, d = almData.AlarmDateTime.Day;
+                                    CmnProc.CheckDate(ref y, ref m, ref d);
 
-                                    // CheckDate runs before each step so that an invalid
-                                    // year/month/day is never passed to the DateTime constructor.
-                                    almData.AlarmDateTime = new DateTime(almData.AlarmDateTime.Year + 1, almData.AlarmDateTime.Month, almData.AlarmDateTime.Day, almData.AlarmDateTime.Hour, almData.AlarmDateTime.Minute, almData.AlarmDateTime.Second);
+                                    // CheckDate runs before each step and corrects the next
+                                    // year's date, so an invalid year/month/day is never passed to
+                                    // the DateTime constructor.
+                                    almData.AlarmDateTime = new DateTime(y, m, d, almData.AlarmDateTime.Hour, almData.AlarmDateTime.Minute, almData.AlarmDateTime.Second);
                                     span = DateTime.Now - almData.AlarmDateTime;
                                 }
                                 // Forces Enable on even though the toggle above may have just

@@ -62,6 +62,10 @@ namespace RENVEVEL
             //修正内容のリストを作成する
             foreach (ConfigAlarmPage page in mainWindow.ConfigVM.AlarmPage)
             {
+                //アラームが無いページに新設された場合 (下のループが回らないため、ここで全件を登録する)
+                if (page.AlarmData.Count == 0)
+                    foreach (ConfigAlarmData wk in AlarmPageWk[page.Page].AlarmData)
+                        ModInfoList.Add(new ModifyInfo { Page = page.Page, Key = wk.Key });
                 //修正項目がある項目だけ所得する
                 foreach (ConfigAlarmData data in page.AlarmData)
                 {
@@ -121,10 +125,10 @@ namespace RENVEVEL
 
             // Persisting runs on a pool thread after Close; IsSaving is raised first so the main
             // window can hold off exiting until every modified alarm and the INI file are written.
+            mainWindow.IsSaving = true;//終了抑止
             _ = Task.Run(() =>
             {
                 // 修正されたアラーム情報を保存する
-                mainWindow.IsSaving = true;//終了抑止
                     foreach (ModifyInfo info in ModInfoList)
                 {
                     // The lookup goes by Key in the working page list, which by now is also the
@@ -483,7 +487,9 @@ namespace RENVEVEL
 
                 // The reference date is kept as "yyyyMMdd" at the combo's current index, so both
                 // the label and date lists must be the same length and order as the combo items.
-                ConfigDlgCmnData.ReferenceDate[cmbReferenceDate.SelectedIndex] = dtSel.ToString("yyyyMMdd");
+                // With no entry selected (all deleted) nothing is stored.
+                if (cmbReferenceDate.SelectedIndex >= 0)
+                    ConfigDlgCmnData.ReferenceDate[cmbReferenceDate.SelectedIndex] = dtSel.ToString("yyyyMMdd");
 
             }
             else if (cld.Name == "CalendarVacationDateStart")
@@ -666,10 +672,11 @@ namespace RENVEVEL
             data.AlarmDateTime = cld.SelectedDate!.Value;
             TimeSpan spn = data.AlarmDateTime - DateTime.Now;
             // A date that has already passed is stored in the year 1111 with only month and day
-            // kept, which stands for a yearly date.
+            // kept, which stands for a yearly date. 1111 is not a leap year, so 29 February
+            // becomes 28 February.
             if(spn.TotalSeconds <= 0)
             {
-                DateTime dt = new DateTime(1111, cld.SelectedDate.Value.Month, cld.SelectedDate.Value.Day, 0,0,0);
+                DateTime dt = new DateTime(1111, cld.SelectedDate.Value.Month, Math.Min(cld.SelectedDate.Value.Day, DateTime.DaysInMonth(1111, cld.SelectedDate.Value.Month)), 0,0,0);
                 data.AlarmDateTime = dt;
             }
 

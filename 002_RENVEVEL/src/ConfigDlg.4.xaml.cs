@@ -217,15 +217,16 @@ namespace RENVEVEL {
   // 年月日表示文字列を年月日に合わせて調整
   private void SetYmdNormalStr(ConfigAlarmData almData) {
    // Types 1 to 3 force their fixed year, type 0 takes the current year, and -1 keeps the year as
-   // it is, so only the display string is rebuilt.
+   // it is, so only the display string is rebuilt. A day the new year lacks (29 February in a
+   // non-leap year) becomes the month's last day.
    if (almData.SelectedYearMonth == 0) {
-    almData.AlarmDateTime = new DateTime(DateTime.Now.Year, almData.AlarmDateTime.Month, almData.AlarmDateTime.Day, almData.AlarmDateTime.Hour, almData.AlarmDateTime.Minute, almData.AlarmDateTime.Second);
+    almData.AlarmDateTime = new DateTime(DateTime.Now.Year, almData.AlarmDateTime.Month, Math.Min(almData.AlarmDateTime.Day, DateTime.DaysInMonth(DateTime.Now.Year, almData.AlarmDateTime.Month)), almData.AlarmDateTime.Hour, almData.AlarmDateTime.Minute, almData.AlarmDateTime.Second);
    } else if (almData.SelectedYearMonth == 1) {
-    almData.AlarmDateTime = new DateTime(1111, almData.AlarmDateTime.Month, almData.AlarmDateTime.Day, almData.AlarmDateTime.Hour, almData.AlarmDateTime.Minute, almData.AlarmDateTime.Second);
+    almData.AlarmDateTime = new DateTime(1111, almData.AlarmDateTime.Month, Math.Min(almData.AlarmDateTime.Day, DateTime.DaysInMonth(1111, almData.AlarmDateTime.Month)), almData.AlarmDateTime.Hour, almData.AlarmDateTime.Minute, almData.AlarmDateTime.Second);
    } else if (almData.SelectedYearMonth == 2) {
-    almData.AlarmDateTime = new DateTime(22, almData.AlarmDateTime.Month, almData.AlarmDateTime.Day, almData.AlarmDateTime.Hour, almData.AlarmDateTime.Minute, almData.AlarmDateTime.Second);
+    almData.AlarmDateTime = new DateTime(22, almData.AlarmDateTime.Month, Math.Min(almData.AlarmDateTime.Day, DateTime.DaysInMonth(22, almData.AlarmDateTime.Month)), almData.AlarmDateTime.Hour, almData.AlarmDateTime.Minute, almData.AlarmDateTime.Second);
    } else if (almData.SelectedYearMonth == 3) {
-    almData.AlarmDateTime = new DateTime(33, almData.AlarmDateTime.Month, almData.AlarmDateTime.Day, almData.AlarmDateTime.Hour, almData.AlarmDateTime.Minute, almData.AlarmDateTime.Second);
+    almData.AlarmDateTime = new DateTime(33, almData.AlarmDateTime.Month, Math.Min(almData.AlarmDateTime.Day, DateTime.DaysInMonth(33, almData.AlarmDateTime.Month)), almData.AlarmDateTime.Hour, almData.AlarmDateTime.Minute, almData.AlarmDateTime.Second);
    }
    almData.YmdNormalStr = Country.GetYmdString(almData.AlarmDateTime);
    almData.OnPropertyChanged(nameof(almData.YmdNormalStr));

@@ -91,7 +91,7 @@ namespace RENVEVEL {
 			chkTopMost.IsChecked = ConfigDlgCmnData.TopMost;
 			chkYmdDisp.IsChecked = ConfigDlgCmnData.YmdDisp;
 			rdoYmdTop.IsEnabled = rdoYmdBottom.IsEnabled = (ConfigDlgCmnData.YmdDisp ? true : false);
-			rdoYmdTop.IsChecked = ConfigDlgCmnData.YmdDisp;
+			rdoYmdTop.IsChecked = (int)ConfigDlgCmnData.YmdDispPos != 3;
 			// Only 3 selects the bottom position. The write-back on the next line then limits the
 			// stored position to 1 (top) or 3 (bottom).
 			if ((int)ConfigDlgCmnData.YmdDispPos == 3) rdoYmdBottom.IsChecked = true;

@@ -481,8 +481,8 @@ namespace RENVEVEL
         {
             System.Diagnostics.Process pro = new System.Diagnostics.Process();
 
-            // The viewer is started directly, without the shell, with the log path passed as its
-            // only argument.
+            // The viewer is started directly, without the shell, with the log path passed quoted as
+            // its only argument.
             pro.StartInfo.UseShellExecute = false;
 
             pro.StartInfo.RedirectStandardInput = false;
@@ -490,7 +490,7 @@ namespace RENVEVEL
 
             //アプリケーションを起動する
             pro.StartInfo.FileName = txtLogViewer.Text;
-            pro.StartInfo.Arguments = Logger.LogFile;
+            pro.StartInfo.Arguments = "\"" + Logger.LogFile + "\"";
             try
             {
                 pro.Start();
@@ -512,8 +512,18 @@ namespace RENVEVEL
             msgdlg.ShowDialog();
             if (msgdlg.Result == System.Windows.Forms.DialogResult.Yes)
             {
-                // File.Delete throws if the log is locked; nothing here catches that.
-                File.Delete(Logger.LogFile);
+                // File.Delete throws if the log is locked; the error is logged and shown.
+                try
+                {
+                    File.Delete(Logger.LogFile);
+                }
+                catch (Exception ex)
+                {
+                    Logger.LogWrite(Logger.__FILE__, Logger.__LINE__, "error {0}", ex.Message);
+                    MessageDialog errdlg = new MessageDialog("VTS", ex.Message, System.Windows.Forms.MessageBoxButtons.OK,
+                                                            System.Windows.Forms.MessageBoxIcon.Error, "", false, 0);
+                    errdlg.ShowDialog();
+                }
             }
         }
 
@@ -529,7 +539,7 @@ namespace RENVEVEL
             //アプリケーションを起動する
             pro.StartInfo.FileName = txtLogViewer.Text;
             // The same viewer setting is used to open the settings file.
-            pro.StartInfo.Arguments = CmnProc.VtsIniPath;
+            pro.StartInfo.Arguments = "\"" + CmnProc.VtsIniPath + "\"";
             try
             {
                 pro.Start();
@@ -692,11 +702,14 @@ namespace RENVEVEL
             {
 
                 item.IsModify = true;
-                // Year 1, January 1 means "no date" while the time of day is kept. The image and
-                // Notify values set by menuToday_Today are not reset here.
+                // Year 1, January 1 means "no date" while the time of day is kept (ClearYmdSetting
+                // would drop it); DayOfWeek 255 then rings every day. The image (not shown) and
+                // Notify (ringing state) values are not reset here; the date tooltip is.
                 item.AlarmDateTime = new DateTime(1, 1, 1, item.AlarmDateTime.Hour, item.AlarmDateTime.Minute, item.AlarmDateTime.Second);
                 item.StrCalendar = "";
+                item.TooltipYMD = null;
                 item.OnPropertyChanged("StrCalendar");
+                item.OnPropertyChanged("TooltipYMD");
             }
         }
 

@@ -391,9 +391,9 @@ namespace RENVEVEL {
             // With no reference date selected (index -1), the first entry is used.
             int idx = cmbReferenceDate.SelectedIndex < 0 ? 0 : cmbReferenceDate.SelectedIndex;
             // Reference dates are stored as "yyyyMMdd" strings, for example "20240315" becomes
-            // 2024, 3, 15. Anything shorter than 8 characters falls back to today. A string of 8
-            // or more characters that is not numeric makes int.Parse throw.
-            if (ConfigDlgCmnData.ReferenceDate[idx].Length >= 8) {
+            // 2024, 3, 15. No entry (all deleted) or anything shorter than 8 characters falls back
+            // to today. A string of 8 or more characters that is not numeric makes int.Parse throw.
+            if (idx < ConfigDlgCmnData.ReferenceDate.Count && ConfigDlgCmnData.ReferenceDate[idx].Length >= 8) {
                 y = int.Parse(ConfigDlgCmnData.ReferenceDate[idx].Substring(0, 4));
                 m = int.Parse(ConfigDlgCmnData.ReferenceDate[idx].Substring(4, 2));
                 d = int.Parse(ConfigDlgCmnData.ReferenceDate[idx].Substring(6, 2));

@@ -202,6 +202,8 @@ namespace RENVEVEL
             OnPropertyChanged("ClockColorVal");
             OnPropertyChanged("ShadowColorVal");
             OnPropertyChanged("HoursMinutesAndSecondsConversion");
+            OnPropertyChanged("UserCopy");
+            OnPropertyChanged("UserMove");
             OnPropertyChanged("UserAdd");
             OnPropertyChanged("UserDel");
             OnPropertyChanged("UserClear");
@@ -440,10 +442,9 @@ namespace RENVEVEL
                 }
                 AlmData.OnPropertyChanged("Progress.Value");
                 AlmData.OnPropertyChanged("ProgressStr");
-                // The timer currently open in the property view mirrors the values of the item
-                // being refreshed. If several timers are running, it ends the tick showing the
-                // last one scanned.
-                if (PropAlmData != null)
+                // The timer currently open in the property view mirrors the values of the same
+                // timer (same key) only.
+                if (PropAlmData != null && PropAlmData.Key == AlmData.Key)
                 {
                     PropAlmData.Progress.Value = AlmData.Progress.Value;
                     PropAlmData.ProgressStr = AlmData.ProgressStr;
