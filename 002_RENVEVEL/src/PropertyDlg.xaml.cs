@@ -1095,23 +1095,24 @@ namespace RENVEVEL
             if (rdoThisYear.IsChecked.Value == true)
             {
                 // Each mode rewrites only the year, keeping the month, day and time, so switching
-                // modes never loses the chosen date.
-                AlmData.AlarmDateTime = new DateTime(DateTime.Now.Year, AlmData.AlarmDateTime.Month, AlmData.AlarmDateTime.Day,
+                // modes never loses the chosen date; a day the new year lacks (29 February) becomes
+                // the month's last day.
+                AlmData.AlarmDateTime = new DateTime(DateTime.Now.Year, AlmData.AlarmDateTime.Month, Math.Min(AlmData.AlarmDateTime.Day, DateTime.DaysInMonth(DateTime.Now.Year, AlmData.AlarmDateTime.Month)),
                     AlmData.AlarmDateTime.Hour, AlmData.AlarmDateTime.Minute, AlmData.AlarmDateTime.Second);
             }
             else if(rdoEveryYear.IsChecked.Value == true)
             {
-                AlmData.AlarmDateTime = new DateTime(1111, AlmData.AlarmDateTime.Month, AlmData.AlarmDateTime.Day,
+                AlmData.AlarmDateTime = new DateTime(1111, AlmData.AlarmDateTime.Month, Math.Min(AlmData.AlarmDateTime.Day, DateTime.DaysInMonth(1111, AlmData.AlarmDateTime.Month)),
                     AlmData.AlarmDateTime.Hour, AlmData.AlarmDateTime.Minute, AlmData.AlarmDateTime.Second);
             }
             else if (rdoEveryMonth.IsChecked.Value == true)
             {
-                AlmData.AlarmDateTime = new DateTime(22, AlmData.AlarmDateTime.Month, AlmData.AlarmDateTime.Day,
+                AlmData.AlarmDateTime = new DateTime(22, AlmData.AlarmDateTime.Month, Math.Min(AlmData.AlarmDateTime.Day, DateTime.DaysInMonth(22, AlmData.AlarmDateTime.Month)),
                     AlmData.AlarmDateTime.Hour, AlmData.AlarmDateTime.Minute, AlmData.AlarmDateTime.Second);
             }
             else if (rdoEndOfMonth.IsChecked.Value == true)
             {
-                AlmData.AlarmDateTime = new DateTime(33, AlmData.AlarmDateTime.Month, AlmData.AlarmDateTime.Day,
+                AlmData.AlarmDateTime = new DateTime(33, AlmData.AlarmDateTime.Month, Math.Min(AlmData.AlarmDateTime.Day, DateTime.DaysInMonth(33, AlmData.AlarmDateTime.Month)),
                     AlmData.AlarmDateTime.Hour, AlmData.AlarmDateTime.Minute, AlmData.AlarmDateTime.Second);
             }
             lblYmdNormal.Content = Country.GetYmdString(AlmData.AlarmDateTime);

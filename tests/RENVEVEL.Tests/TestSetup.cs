@@ -8,6 +8,14 @@ using Xunit;
 
 namespace RENVEVEL.Tests
 {
+    static class TestStart
+    {
+        // As at the program's start (ConfigCommonData), the logger is set up before anything logs,
+        // so its line limit is the default and no other test archives the log.
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void Init() => Utilities.Logger.Init(true);
+    }
+
     /// <summary>A fresh INI file in a folder of its own, made the program's INI when asked.</summary>
     static class TestIni
     {
