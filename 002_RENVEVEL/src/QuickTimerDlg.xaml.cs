@@ -9,7 +9,7 @@ using Forms = System.Windows.Forms;
 namespace RENVEVEL
 {
     /// <summary>
-    /// QuickTimer.xaml の相互作用ロジック
+    /// QuickTimerDlg.xaml の相互作用ロジック
     /// </summary>
     public partial class QuickTimerDlg : Window
     {

@@ -15,7 +15,7 @@ using System.Windows.Threading;
 namespace RENVEVEL
 {
     /// <summary>
-    /// ConfigurationDlg.xaml の相互作用ロジック
+    /// ConfigDlg.xaml の相互作用ロジック
     /// </summary>
     public partial class ConfigDlg : Window, INotifyPropertyChanged
     {
