@@ -267,7 +267,7 @@ namespace RENVEVEL {
 
 					// Bits 4 and 8 mark the two timer kinds. The type is then set to exactly 4 or
 					// 8, which clears any other bits on non-user timers.
-					if ((almData.AlmType & 12) != 0) {
+					if ((almData.AlmType & ConfigAlarmData.ALM_TIMER) != 0) {
 						TimeSpan elapsed = dt - DateTime.Now;
 						// The button shows "stop" only while the timer runs and its target is
 						// still in the future.
@@ -285,7 +285,7 @@ namespace RENVEVEL {
 						almData.OnPropertyChanged("UntilStrColor");
 						if (almData.IsTimer1) {
 							if (!almData.IsUser) {
-								almData.AlmType = 4;
+								almData.AlmType = ConfigAlarmData.ALM_TIMER1;
 								t1List.Add(almData);
 							}
 							else {
@@ -295,7 +295,7 @@ namespace RENVEVEL {
 						}
 						else {
 							if (!almData.IsUser) {
-								almData.AlmType = 8;
+								almData.AlmType = ConfigAlarmData.ALM_TIMER2;
 								t2List.Add(almData);
 							}
 							else {
