@@ -389,7 +389,7 @@ namespace RENVEVEL
             if (AlarmPageWk[Page].AlarmData.Count <= SelectedIndex) return;
             // Bit 0x8000 is masked out on both sides, so paste is offered only when the copied and
             // target alarm types match in the remaining bits.
-            if ( (mainWindow.CopyAlmData.AlmType & ~0x8000) != (AlarmPageWk[Page].AlarmData[SelectedIndex].AlmType & ~0x8000) )
+            if ( (mainWindow.CopyAlmData.AlmType & ~ConfigAlarmData.ALM_USER) != (AlarmPageWk[Page].AlarmData[SelectedIndex].AlmType & ~ConfigAlarmData.ALM_USER) )
             {
                 menuPaste.IsEnabled = false;
                 return;

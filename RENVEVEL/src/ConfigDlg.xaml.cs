@@ -256,7 +256,7 @@ namespace RENVEVEL {
                     tabtag = (tabtag != 0) ? tabtag << 1 : 0x01; ;
                     // The last tab is forced to 0x8000 whatever its index; SelectTab relies on
                     // this to route user alarms there.
-                    tabtag = i == tabCtrl.Items.Count-1 ? 0x8000 : tabtag;
+                    tabtag = i == tabCtrl.Items.Count-1 ? ConfigAlarmData.ALM_USER : tabtag;
                 }
                 item.Tag = tabtag.ToString("X");
 
@@ -369,7 +369,7 @@ namespace RENVEVEL {
                 int tag = Convert.ToInt32((string)item.Tag, 16);
                 // A tab matches when its tag equals the alarm's AlmType (real or virtual), or when the
                 // alarm is a user alarm and the tab is the 0x8000 one. Only the first match is taken.
-                if ((almData.AlmType & ~ALM_VIRTUAL) == tag || (almData.IsUser==true && tag == 0x8000)) {
+                if ((almData.AlmType & ~ALM_VIRTUAL) == tag || (almData.IsUser==true && tag == ConfigAlarmData.ALM_USER)) {
                     // This uses prmAlmData.Page rather than a page index from almData, so it is
                     // only valid when called from the Loaded path where prmAlmData is set.
                     AlarmPageWk[prmAlmData.Page].SelectTabTag=item.Tag.ToString();
