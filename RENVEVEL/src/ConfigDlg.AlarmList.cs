@@ -231,7 +231,7 @@ namespace RENVEVEL
 
             // Builds rows for the first 30 entries, the normal alarms, which sit at indexes 0-29
             // of AlarmData.
-            for (int i = 0; i < 30; i++)
+            for (int i = 0; i < ConfigAlarmData.NORMAL_ALM_NUM; i++)
             {
                 var almData = AlarmPageWk[Page].AlarmData[i];
 

@@ -363,7 +363,7 @@ namespace RENVEVEL
             TimeSpan ts;
             // Only items from index 60 onward are scanned for timers, so anything below that index
             // is never refreshed here even if its IsTimer flag is set.
-            for (int j = 60; j < AlarmPageWk[Page].AlarmData.Count; j++)
+            for (int j = ConfigAlarmData.ALM_TIMER1_POS; j < AlarmPageWk[Page].AlarmData.Count; j++)
             {
                 ConfigAlarmData AlmData = AlarmPageWk[Page].AlarmData[j];
                 if (!AlmData.IsTimer)

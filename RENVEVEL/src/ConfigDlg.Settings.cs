@@ -654,7 +654,7 @@ namespace RENVEVEL
         private void btnAddAlarm_Click(object sender, RoutedEventArgs e)
         {
             // Each page holds at most 200 alarms.
-            if (AlarmPageWk[Page].AlarmData.Count >= 200)
+            if (AlarmPageWk[Page].AlarmData.Count >= ConfigAlarmData.ALM_MAX_NUM)
             {
                 MessageDialog md;
                 md = new MessageDialog("VTS", "最大数に達したので作成を終了します。", MessageBoxButtons.OK, MessageBoxIcon.Warning);

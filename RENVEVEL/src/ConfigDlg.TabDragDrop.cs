@@ -134,7 +134,7 @@ namespace RENVEVEL {
     AlarmPageWk[Page].AlarmData.Add(insData);
     // The limit is checked after Add and counts alarms that already exist, so the 200th alarm is
     // kept, the warning is shown, and the remaining requested count is dropped.
-    if (AlarmPageWk[Page].AlarmData.Count >= 200) {
+    if (AlarmPageWk[Page].AlarmData.Count >= ConfigAlarmData.ALM_MAX_NUM) {
      MessageDialog msgOver = new MessageDialog("VTS", "最大数に達したので作成を終了します。", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning, "", false, 0);
      msgOver.ShowDialog();
      break;
@@ -152,7 +152,7 @@ namespace RENVEVEL {
     }
     // From index 105 on, each entry's key is rebuilt as "page,index" so it matches its new list
     // position after removals. Entries below 105 keep their keys.
-    for (int i = 105; i < AlarmPageWk[Page].AlarmData.Count; i++) {
+    for (int i = ConfigAlarmData.ALM_USER_POS; i < AlarmPageWk[Page].AlarmData.Count; i++) {
      ConfigAlarmData data = (AlarmPageWk[Page].AlarmData[i])!;
      data.DeleteALM(false);
      data.Key = (data.Page.ToString() + "," + i.ToString());

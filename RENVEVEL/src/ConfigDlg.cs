@@ -579,7 +579,7 @@ namespace RENVEVEL
         {
             // Indexes 60 through 89 of the selected page are flagged as modified; the page must
             // hold at least 90 alarms.
-            for (int Idx = 60; Idx <= 89; Idx++)
+            for (int Idx = ConfigAlarmData.ALM_TIMER1_POS; Idx <= ConfigAlarmData.ALM_TIMER_END_POS; Idx++)
             {
                 ConfigAlarmData item = AlarmPageWk[ConfigDlgCmnData.SelectPage].AlarmData[Idx];
                 item.IsModify = true;

@@ -198,7 +198,7 @@ namespace RENVEVEL {
         /// <summary>
         /// This holds 200 slots that start as null.
         /// </summary>
-        List<string> MarkColor = new List<string>(new string[200]);
+        List<string> MarkColor = new List<string>(new string[ConfigAlarmData.ALM_MAX_NUM]);
 
         private DispatcherTimer configClockTimer = null;
 
