@@ -216,11 +216,11 @@ namespace RENVEVEL
             var i = 0;
             // Tags 1, 2, 4, 8 and 16 are distinct powers of two. The user tab takes ALM_USER.
             this.TabItems.Add(new TabInfo() { Index = i++, Header = CommonSettings, Tag = 0 });
-            this.TabItems.Add(new TabInfo() { Index = i++, Header = TimeMinuteAlarm, Tag = 1, ListData = listAlarmNormal });
-            this.TabItems.Add(new TabInfo() { Index = i++, Header = HourlyAlarm, Tag = 2, ListData = listAlarmMaiji });
-            this.TabItems.Add(new TabInfo() { Index = i++, Header = Timer1, Tag = 4, ListData = listAlarmTimer1 });
-            this.TabItems.Add(new TabInfo() { Index = i++, Header = Timer2, Tag = 8, ListData = listAlarmTimer2 });
-            this.TabItems.Add(new TabInfo() { Index = i++, Header = URLMonitoring, Tag = 16, ListData = listAlarmURL });
+            this.TabItems.Add(new TabInfo() { Index = i++, Header = TimeMinuteAlarm, Tag = ConfigAlarmData.ALM_NORMAL, ListData = listAlarmNormal });
+            this.TabItems.Add(new TabInfo() { Index = i++, Header = HourlyAlarm, Tag = ConfigAlarmData.ALM_MAIJI, ListData = listAlarmMaiji });
+            this.TabItems.Add(new TabInfo() { Index = i++, Header = Timer1, Tag = ConfigAlarmData.ALM_TIMER1, ListData = listAlarmTimer1 });
+            this.TabItems.Add(new TabInfo() { Index = i++, Header = Timer2, Tag = ConfigAlarmData.ALM_TIMER2, ListData = listAlarmTimer2 });
+            this.TabItems.Add(new TabInfo() { Index = i++, Header = URLMonitoring, Tag = ConfigAlarmData.ALM_URL, ListData = listAlarmURL });
             this.TabItems.Add(new TabInfo() { Index = i++, Header = UserSettings, Tag = ConfigAlarmData.ALM_USER, IsVisibility = true });
         }
         // 通常アラーム設定を動的に作ってみる
