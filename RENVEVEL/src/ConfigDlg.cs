@@ -57,7 +57,7 @@ namespace RENVEVEL
                     item.Notify = false;
                     // The value 255 is written in place of a weekday here, next to the calendar
                     // icon that marks a dated alarm.
-                    item.DayOfWeek = 255;
+                    item.DayOfWeek = ConfigAlarmData.Weekday;
                     item.Image = "/Resources/calender24.ico";
                     item.StrCalendar = "📅";
                 }
