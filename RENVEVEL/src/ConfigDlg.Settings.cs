@@ -666,7 +666,7 @@ namespace RENVEVEL
             data.Name = cmbReferenceDate.Text;
             // This alarm type code marks a date alarm made from the reference date; its meaning is
             // defined elsewhere.
-            data.AlmType = 32769;
+            data.AlmType = ConfigAlarmData.ALM_USER | ConfigAlarmData.ALM_NORMAL;
             data.Enable = true;
             System.Windows.Controls.Calendar? cld = CalendarCtrlMemory;
             data.AlarmDateTime = cld.SelectedDate!.Value;
