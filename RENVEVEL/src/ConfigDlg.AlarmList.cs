@@ -171,13 +171,13 @@ namespace RENVEVEL
             if (e.Key == Key.Left)
             {
                 // Wraps from the first tab to the last.
-                tabCtrl.SelectedIndex = tabCtrl.SelectedIndex <= 0 ? tabCtrl.Items.Count - 1 : (int)tabCtrl.SelectedIndex - 1;
+                tabCtrl.SelectedIndex = tabCtrl.SelectedIndex <= 0 ? tabCtrl.Items.Count - 1 : tabCtrl.SelectedIndex - 1;
                 e.Handled = true;
             }
             else if (e.Key == Key.Right)
             {
                  // Wraps from the last tab back to the first.
-                 tabCtrl.SelectedIndex = tabCtrl.SelectedIndex >= tabCtrl.Items.Count - 1 ? 0 : (int)tabCtrl.SelectedIndex + 1;
+                 tabCtrl.SelectedIndex = tabCtrl.SelectedIndex >= tabCtrl.Items.Count - 1 ? 0 : tabCtrl.SelectedIndex + 1;
                 e.Handled = true;
             }
         }

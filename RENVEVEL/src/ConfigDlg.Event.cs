@@ -91,10 +91,10 @@ namespace RENVEVEL {
 			chkTopMost.IsChecked = ConfigDlgCmnData.TopMost;
 			chkYmdDisp.IsChecked = ConfigDlgCmnData.YmdDisp;
 			rdoYmdTop.IsEnabled = rdoYmdBottom.IsEnabled = (ConfigDlgCmnData.YmdDisp ? true : false);
-			rdoYmdTop.IsChecked = (int)ConfigDlgCmnData.YmdDispPos != 3;
+			rdoYmdTop.IsChecked = ConfigDlgCmnData.YmdDispPos != 3;
 			// Only 3 selects the bottom position. The write-back on the next line then limits the
 			// stored position to 1 (top) or 3 (bottom).
-			if ((int)ConfigDlgCmnData.YmdDispPos == 3) rdoYmdBottom.IsChecked = true;
+			if (ConfigDlgCmnData.YmdDispPos == 3) rdoYmdBottom.IsChecked = true;
 			ConfigDlgCmnData.YmdDispPos = ((bool)rdoYmdTop.IsChecked ? 1 : 3);
 			chkSecDisp.IsChecked = ConfigDlgCmnData.SecDisp;
 			txtSecFontSizeRate.Text = ConfigDlgCmnData.SecFontSizeRate.ToString();
@@ -355,7 +355,7 @@ namespace RENVEVEL {
 						RBSw = null;
 						Task.Run(() => {
 							Application.Current.Dispatcher.BeginInvoke((Action)(() => {
-								PropertyDlgDisp((int)SelectedIndex, true);
+								PropertyDlgDisp(SelectedIndex, true);
 							}));
 						});
 					}

@@ -184,7 +184,7 @@ namespace RENVEVEL
             if ((itemsControl != null) && (listDragData != null))
             {
                 var itemsSource = (System.Collections.IList)itemsControl.ItemsSource;
-                var item = (object)listDragData.GetData(DRAG_DATA_FMT);
+                var item = listDragData.GetData(DRAG_DATA_FMT);
                 var aList = AlarmPageWk[Page].AlarmData;
 
                 var dropTargetSource = e.OriginalSource as DependencyObject;
@@ -697,7 +697,7 @@ namespace RENVEVEL
             MessageDialog msgdlg = new MessageDialog("VTS", msg, System.Windows.Forms.MessageBoxButtons.OKCancel,
                                                             System.Windows.Forms.MessageBoxIcon.Question, "", false, 0);
             msgdlg.ShowDialog();
-            result = (bool)(msgdlg.Result == System.Windows.Forms.DialogResult.OK);
+            result = msgdlg.Result == System.Windows.Forms.DialogResult.OK;
             if (result)
             {
 
