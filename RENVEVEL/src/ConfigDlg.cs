@@ -352,8 +352,7 @@ namespace RENVEVEL
         private int GetItemIndex(ItemsControl itemsControl, object data)
         {
             var srcList = (System.Collections.IList)itemsControl.ItemsSource;
-            int ret = srcList.IndexOf(data);
-            return ret;
+            return srcList.IndexOf(data);
         }
 
         private void PreviewMouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
