@@ -315,7 +315,7 @@ namespace RENVEVEL
 
             TextBox? txt = null;
             ComboBox? cmb = null;
-            bool isColor = false;
+            bool isUserColor = false;
         
             if (btn!.Name == "btnMainColor")
             {
@@ -326,7 +326,7 @@ namespace RENVEVEL
 
                 txt = txtMainColor;
                 cmb = cmbMainColor;
-                isColor = ConfigDlgCmnData.IsMainBackgroundUser;
+                isUserColor = ConfigDlgCmnData.IsMainBackgroundUser;
             }
             else if (btn.Name == "btnClockColor")
             {
@@ -335,7 +335,7 @@ namespace RENVEVEL
 
                 txt = txtClockColor;
                 cmb = cmbColor;
-                isColor = ConfigDlgCmnData.IsClockColorUser;
+                isUserColor = ConfigDlgCmnData.IsClockColorUser;
             }
             else if (btn.Name == "btnShadowColor")
             {
@@ -344,12 +344,12 @@ namespace RENVEVEL
 
                 txt = txtShadowColor;
                 cmb = cmbShadowColor;
-                isColor = ConfigDlgCmnData.IsShadowColorUser;
+                isUserColor = ConfigDlgCmnData.IsShadowColorUser;
             }
 
             // In user mode the text box for a colour code is shown and the preset combo hidden;
             // otherwise the reverse, and the button caption offers the other mode.
-            if (isColor)
+            if (isUserColor)
             {
                 btn.Content = Country.GetWord("規定値から設定");
                 txt!.Visibility = Visibility.Visible;
