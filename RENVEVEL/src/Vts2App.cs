@@ -100,7 +100,7 @@ namespace RENVEVEL
 
                     mmva = mmf.CreateViewAccessor();
                     // コマンド起動指定
-                    buf[0] = (char)'W'; // windows起動
+                    buf[0] = 'W'; // windows起動
                     // This must use the same offset and length that PollingMethod reads, or the
                     // first copy never sees the 'W'.
                     mmva.WriteArray(4, buf, 0, buf.Length);
