@@ -216,7 +216,7 @@ namespace RENVEVEL
 
         public bool IsSnooze { get; set; } = false;
         public int SnoozeInterval { get; set; } = 180;
-        private string[] almFile = new string[] { @"C:\Windows\Media\Alarm01.wav", @"C:\Windows\Media\Alarm02.wav" };
+        private string[] almFile = new string[] { ConfigCommonData.ALM_FILE1, ConfigCommonData.ALM_FILE2 };
         public string Command { get; set; } = "";
         public string AlmTypeString { get; set; }
         public string AlmRingString { get; set; }
@@ -683,8 +683,8 @@ namespace RENVEVEL
             IsSaturday = true;
             IsSyukujitu = true;
             DayOfWeek = Weekday;
-            almFile[0] = @"C:\Windows\Media\Alarm01.wav";
-            almFile[1] = @"C:\Windows\Media\Alarm02.wav";
+            almFile[0] = ConfigCommonData.ALM_FILE1;
+            almFile[1] = ConfigCommonData.ALM_FILE2;
             Action = 0;
             IsRepeat = false;
             IsSnooze = false;
@@ -809,8 +809,8 @@ namespace RENVEVEL
                     $"{false}," +                                   // リピート
                     $"{false}," +                                   // スヌーズ
                     $"{180}," +                                     // スヌーズ間隔
-                    $"{@"C:\Windows\Media\Alarm01.wav"}," +                  // 鳴動時ファイル名
-                    $"{@"C:\Windows\Media\Alarm02.wav"}," +                  // 鳴動時ファイル名
+                    $"{ConfigCommonData.ALM_FILE1}," +                  // 鳴動時ファイル名
+                    $"{ConfigCommonData.ALM_FILE2}," +                  // 鳴動時ファイル名
                     $"{ACT_OFF:X}," +                                     // Action
                     $","
                 ;   // コマンドライン
@@ -931,8 +931,8 @@ namespace RENVEVEL
             Action = Convert.ToInt32(s[j++], 16);
             Command = s[j++].Replace("@VTSCONMMA@", ",");
             ProgressColor = s[j++];
-            if (almFile[0].Length == 0) almFile[0] = @"C:\Windows\Media\Alarm01.wav";
-            if (almFile[1].Length == 0) almFile[1] = @"C:\Windows\Media\Alarm02.wav";
+            if (almFile[0].Length == 0) almFile[0] = ConfigCommonData.ALM_FILE1;
+            if (almFile[1].Length == 0) almFile[1] = ConfigCommonData.ALM_FILE2;
             // The target, current and gain values are read only when at least three more fields
             // follow. Otherwise they default to 60, 0 and 1.
             if (s.Count() > j + 2)
@@ -1170,8 +1170,8 @@ namespace RENVEVEL
                     string.Format("{0:X},", Weekday) +                          // リアル曜日
                     string.Format("{0:X},", 1) +                               // アラームリピート
                     string.Format("{0:X},", 0) +                               // アラーム停止後のスヌーズ動作
-                    @"C:\Windows\Media\Alarm01.wav," +                  // 鳴動時ファイル名
-                    @"C:\Windows\Media\Alarm02.wav," +                  // 鳴動時ファイル名
+                    ConfigCommonData.ALM_FILE1 + "," +                  // 鳴動時ファイル名
+                    ConfigCommonData.ALM_FILE2 + "," +                  // 鳴動時ファイル名
                     string.Format("{0:X},", 1) +                       // Action
                     ","
                 ; // コマンドライン
@@ -1283,8 +1283,8 @@ namespace RENVEVEL
             }
             j++;
             Command = s[j++];
-            if (almFile[0].Length == 0) almFile[0] = @"C:\Windows\Media\Alarm01.wav";
-            if (almFile[1].Length == 0) almFile[1] = @"C:\Windows\Media\Alarm02.wav";
+            if (almFile[0].Length == 0) almFile[0] = ConfigCommonData.ALM_FILE1;
+            if (almFile[1].Length == 0) almFile[1] = ConfigCommonData.ALM_FILE2;
             if (s.Count() > j)
             {
                 ProgressColor = s[j++];
