@@ -854,7 +854,7 @@ namespace RENVEVEL
             // A quick timer (0x20) keeps the name it already has instead of taking the stored
             // name. Commas inside names are escaped as @VTSCONMMA@ because the record itself is
             // comma-separated.
-            Name = AlmType != 0x20 ? s[j].Replace("@VTSCONMMA@", ",") : Name;
+            Name = AlmType != ALM_QUICK_TIMER ? s[j].Replace("@VTSCONMMA@", ",") : Name;
             j++;                                                    // アラーム名
             Enable = (s[j++].ToLower() == "true") ? true : false;   // 有効/無効
 
@@ -1145,13 +1145,13 @@ namespace RENVEVEL
 
             section = string.Format("ALARM{0:00}", page + 1);
             strIndex = string.Format("ALM{0:00}", index + 1);
-            // This produces the same hex type mapping as LoadALM, written with literal values.
+            // This produces the same hex type mapping as LoadALM.
             string almTypeVal = string.Format("{0:X4}",
-                index <= ALM_NORMAL_END_POS ? 1 :
-                index <= ALM_MAIJI_END_POS ? 2 :
-                index <= ALM_TIMER1_END_POS ? 4 :
-                index <= ALM_TIMER_END_POS ? 8 :
-                index <= ALM_URL_END_POS ? 16 : ALM_USER
+                index <= ALM_NORMAL_END_POS ? ALM_NORMAL :
+                index <= ALM_MAIJI_END_POS ? ALM_MAIJI :
+                index <= ALM_TIMER1_END_POS ? ALM_TIMER1 :
+                index <= ALM_TIMER_END_POS ? ALM_TIMER2 :
+                index <= ALM_URL_END_POS ? ALM_URL : ALM_USER
             );
             TabName = index <= ALM_NORMAL_END_POS ? Country.GetWord("時分アラーム") :
                     index <= ALM_MAIJI_END_POS ? Country.GetWord("毎時アラーム") :
