@@ -781,7 +781,6 @@ namespace RENVEVEL
             string str = "";
             string def = "";
             string section = "";
-            string iniPath = CmnProc.VtsIniPath;
             section = $"ALARM{page + 1:00}";
             // Slot index picks the default alarm type, written as four hex digits: 0-29 gives
             // 0001, 30-59 gives 0002, 60-74 gives 0004, 75-89 gives 0008, 90-104 gives 0010, and
@@ -987,7 +986,6 @@ namespace RENVEVEL
         public void SaveALM(bool flash = false)
         {
             string str = "";
-            string iniPath = CmnProc.VtsIniPath;
             string section = "";
             section = $"ALARM{Page + 1:00}";
             if (AlmType == ALM_QUICK_TIMER)
@@ -1115,7 +1113,6 @@ namespace RENVEVEL
         public void DeleteALM(bool flash = false)
         {
             string section = "";
-            string iniPath = CmnProc.VtsIniPath;
 
             section = $"ALARM{Page + 1:00}";
             if (AlmType == ALM_QUICK_TIMER)
@@ -1141,7 +1138,6 @@ namespace RENVEVEL
             string def = "";
             string section = "";
             string strIndex = "";
-            string iniPath = CmnProc.VtsIniPath;
 
             section = string.Format("ALARM{0:00}", page + 1);
             strIndex = string.Format("ALM{0:00}", index + 1);

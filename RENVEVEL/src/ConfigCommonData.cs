@@ -926,7 +926,6 @@ namespace RENVEVEL
         /// </summary>
         public void SaveDefaultSize(int index)
         {
-            string iniPath = CmnProc.VtsIniPath;
             if (mainWindow.WindowState != WindowState.Minimized && mainWindow.WindowState != WindowState.Maximized)
             {
 
