@@ -827,7 +827,7 @@ namespace RENVEVEL
             CmnProc.IniFile.WriteDoubleValue("COMMON", "TimerAlarmTime", TimerAlarmTime);
             CmnProc.IniFile.WriteValue("COMMON", "logOut", LogOut.ToString());          // ログ出力開始
             CmnProc.IniFile.WriteValue("COMMON", "realTimeShow", RealTimeShow.ToString());
-            CmnProc.IniFile.WriteValue("COMMON", "fontFamily", FontFamily.ToString());
+            CmnProc.IniFile.WriteValue("COMMON", "fontFamily", FontFamily);
             CmnProc.IniFile.WriteValue("COMMON", "DigitalStyle", DigitalStyle.ToString());
             CmnProc.IniFile.WriteValue("COMMON", "FontHevy", FontHevy.ToString());                               // Defult FontHevy
             CmnProc.IniFile.WriteValue("COMMON", "fontItalic", fontItalic.ToString());
@@ -844,7 +844,7 @@ namespace RENVEVEL
             CmnProc.IniFile.WriteValue("COMMON", "YmdHAlignment", YmdHAlignment.ToString());     // 年月日表示CanvasAlignment
             CmnProc.IniFile.WriteBoolValue("COMMON", "FontShadow", FontShadow);                 //フォントに影をつける
             CmnProc.IniFile.WriteValue("COMMON", "ShadowMargin", ShadowMargin.ToString());     // フォント影の大きさ
-            CmnProc.IniFile.WriteValue("COMMON", "ShadowColor", ShadowColor.ToString());         // 影色
+            CmnProc.IniFile.WriteValue("COMMON", "ShadowColor", ShadowColor);         // 影色
             CmnProc.IniFile.WriteValue("COMMON", "ShadowColorVal", ShadowColorVal);              // 影色ARGB値(ユーザ用)
             CmnProc.IniFile.WriteBoolValue("COMMON", "IsOutline", IsOutline);                    // 輪郭
             CmnProc.IniFile.WriteValue("COMMON", "topMost", TopMost.ToString());
