@@ -695,7 +695,7 @@ namespace RENVEVEL
             AlmPageMax = CmnProc.IniFile.ReadIntValue("COMMON", "almPageMax", 5);
             // The page count is capped at 5, the same number as ALARM_PAGE_MAX. Zero or negative
             // counts are not raised here.
-            if (AlmPageMax > 5) AlmPageMax = 5;
+            if (AlmPageMax > ALARM_PAGE_MAX) AlmPageMax = ALARM_PAGE_MAX;
             SelectPage = CmnProc.IniFile.ReadIntValue("COMMON", "selectAlmPage", 0);
             // In the migration branch the stored page number is shifted down by one to fit the
             // current numbering. The clamp on the next line turns a resulting -1 into 0.
