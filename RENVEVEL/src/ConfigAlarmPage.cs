@@ -75,7 +75,7 @@ namespace RENVEVEL
             {
                 // The first 105 entries are always created. After that, the while loop below adds
                 // entries only for further ALMnn keys found in the INI.
-                for (; cnt < 105; cnt++)
+                for (; cnt < ConfigAlarmData.ALM_MAX_POS; cnt++)
                 {
                     AlarmData.Add(new ConfigAlarmData(this.mainWindow, this, page, mode, isConv));
                 }
