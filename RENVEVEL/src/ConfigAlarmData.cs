@@ -1081,9 +1081,9 @@ namespace RENVEVEL
             r = $",{GainVal.ToString().Replace(",", "@VTSCONMMA@")}";
             str += r;
             // The memo escapes commas and CRLF in the same way LoadALM reverses them.
-            string r4 = Memo.Replace(",", "@VTSCONMMA@");
-            r4 = r4.Replace("\r\n", "@VTSCRLF@");
-            r = $",{r4}";
+            string escapedMemo = Memo.Replace(",", "@VTSCONMMA@");
+            escapedMemo = escapedMemo.Replace("\r\n", "@VTSCRLF@");
+            r = $",{escapedMemo}";
             str += r;
 
             r = $",{IsMark.ToString().ToLower()}";

@@ -138,7 +138,7 @@ namespace RENVEVEL
         }
         private void LoadALMHead(int page)
         {
-            string dis = "";
+            string defaultName = "";
             string section = "";
 
             // Sections are numbered from 1 with two digits. For example, page 0 becomes "ALARM01"
@@ -146,8 +146,8 @@ namespace RENVEVEL
             section = string.Format("ALARM{0:00}", page + 1);
 
             Page = page;
-            dis = string.Format(Country.GetWord("アラームセット") + " {0:00}", page + 1);
-            Name = CmnProc.IniFile.ReadValue(section, "name", dis);
+            defaultName = string.Format(Country.GetWord("アラームセット") + " {0:00}", page + 1);
+            Name = CmnProc.IniFile.ReadValue(section, "name", defaultName);
             Active = CmnProc.IniFile.ReadBoolValue(section, "active", true);
             SelectTabTag = CmnProc.IniFile.ReadValue(section, "SelectTabTag", "0");
 
