@@ -801,7 +801,7 @@ namespace RENVEVEL
 			GetPageAndIndex((string)lbi.CommandParameter, out page, out index);
 
 			// Each page holds at most 200 alarms. At that count no alarm is created.
-			if (mainWindow.ConfigVM.AlarmPage[page].AlarmData.Count >= 200)
+			if (mainWindow.ConfigVM.AlarmPage[page].AlarmData.Count >= ConfigAlarmData.ALM_MAX_NUM)
 			{
 				MessageDialog dlg = new("VTS", $"最大数に達したので作成を終了します。", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation, "", false, 0.0);
 				dlg.ShowDialog();
@@ -810,9 +810,9 @@ namespace RENVEVEL
 
 			var syukujituData = GetList(page)[index];
 
-			ConfigAlarmData alarmData = new(mainWindow!, mainWindow.ConfigVM.AlarmPage[page], page, 1, false);
+			ConfigAlarmData alarmData = new(mainWindow!, mainWindow.ConfigVM.AlarmPage[page], page, ConfigAlarmData.MODE_NEW_REC, false);
 			alarmData.Name = syukujituData.Name;
-			alarmData.AlmType = 32769;
+			alarmData.AlmType = ConfigAlarmData.ALM_USER | ConfigAlarmData.ALM_NORMAL;
 			alarmData.Enable = true;
 
 			alarmData.AlarmDateTime = new DateTime(syukujituData.Year, syukujituData.Month, syukujituData.Day, 0, 0, 0);
