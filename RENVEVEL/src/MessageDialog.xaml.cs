@@ -312,13 +312,13 @@ namespace RENVEVEL
             // The AlmType bits are tested in order: 1 and 2 add nothing; 4 or 8 are timers, which
             // may get a repeat label; 16 is a quick timer, which is disabled as soon as its dialog
             // is shown.
-            if ((AlmData.AlmType & 1) != 0)                                     // 時分アラームである
+            if ((AlmData.AlmType & ConfigAlarmData.ALM_NORMAL) != 0)            // 時分アラームである
             {
             }
-            else if ((AlmData.AlmType & 2) != 0)                                // 毎時アラームである
+            else if ((AlmData.AlmType & ConfigAlarmData.ALM_MAIJI) != 0)        // 毎時アラームである
             {
             }
-            else if ((AlmData.AlmType & 12) != 0)                               // タイマー機能である
+            else if ((AlmData.AlmType & ConfigAlarmData.ALM_TIMER) != 0)        // タイマー機能である
             {
                 TitleTxt += (AlmData.IsRepeat ? "\u3000" + Country.GetWord("リピート") : "");
             }
