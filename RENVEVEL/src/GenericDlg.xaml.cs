@@ -666,17 +666,17 @@ namespace RENVEVEL
 		}
 		private void btnReference_Click(object sender, RoutedEventArgs e)
 		{
-			Button lbi = (Button)sender;
+			Button button = (Button)sender;
 			int page = 0;
 			int index = 0;
 
-			if (lbi.CommandParameter == null) return;
+			if (button.CommandParameter == null) return;
 
-			GetPageAndIndex((string)lbi.CommandParameter, out page, out index);
+			GetPageAndIndex((string)button.CommandParameter, out page, out index);
 
 			// With IsVer70 the alarm is found by its key. Otherwise the index from the key is used
 			// as a position in AlarmData.
-			var data = IsVer70 ? mainWindow.ConfigVM.AlarmPage[page].GetAlarmData((string)lbi.CommandParameter).Clone() :
+			var data = IsVer70 ? mainWindow.ConfigVM.AlarmPage[page].GetAlarmData((string)button.CommandParameter).Clone() :
 						mainWindow.ConfigVM.AlarmPage[page].AlarmData[index].Clone();
 
 			ConfigDlg configDlg = new(mainWindow, data);
@@ -688,15 +688,15 @@ namespace RENVEVEL
 		{
 			if (((ListBox)sender).SelectedIndex < 0) return;
 
-			var listItem = (ListBox)sender;
-			var d = (GenericDlgData.AlarmHistory)listItem.Items[listItem.SelectedIndex];
+			var listBox = (ListBox)sender;
+			var d = (GenericDlgData.AlarmHistory)listBox.Items[listBox.SelectedIndex];
 			// A row without a page (quick timer, no 99 or more) has its reference button hidden
 			// and has nothing to open.
 			if (d.RefButtonVisibility != Visibility.Visible) return;
-			Button lbi = new Button();
-			lbi.CommandParameter = d.Key;
-			btnReference_Click(lbi, null!);
-			lbi = null!;
+			Button button = new Button();
+			button.CommandParameter = d.Key;
+			btnReference_Click(button, null!);
+			button = null!;
 		}
 		#endregion
 		#region calendar
@@ -750,11 +750,11 @@ namespace RENVEVEL
 		}
 		private void btnCalendar_Click(object sender, RoutedEventArgs e)
 		{
-			Button lbi = (Button)sender;
+			Button button = (Button)sender;
 			int page = 0;
 			int index = 0;
 
-			GetPageAndIndex((string)lbi.CommandParameter, out page, out index);
+			GetPageAndIndex((string)button.CommandParameter, out page, out index);
 
 			var list = GetList(page);
 			var listBox = GetListBox(page);
@@ -776,29 +776,29 @@ namespace RENVEVEL
 		#region listbox
 		private void listSyukujitu_MouseDoubleClick(object sender, MouseButtonEventArgs e)
 		{
-			var listItem = (ListBox)sender;
-			if (listItem.SelectedIndex < 0) return;
+			var listBox = (ListBox)sender;
+			if (listBox.SelectedIndex < 0) return;
 			// These names must match the x:Name values in the XAML. The key has the same
 			// "list,position" form as the row Key.
-			string index = (listItem.Name == "listSyukujituThis") ? "0," + listItem.SelectedIndex.ToString() :
-							   (listItem.Name == "listSyukujituLast") ? "1," + listItem.SelectedIndex.ToString() :
-							   (listItem.Name == "listSyukujituOld1") ? "2," + listItem.SelectedIndex.ToString() :
-							   (listItem.Name == "listSyukujituOld2") ? "3," + listItem.SelectedIndex.ToString() :
-							   (listItem.Name == "listSyukujituOld3") ? "4," + listItem.SelectedIndex.ToString() : "0,0";
+			string key = (listBox.Name == "listSyukujituThis") ? "0," + listBox.SelectedIndex.ToString() :
+							   (listBox.Name == "listSyukujituLast") ? "1," + listBox.SelectedIndex.ToString() :
+							   (listBox.Name == "listSyukujituOld1") ? "2," + listBox.SelectedIndex.ToString() :
+							   (listBox.Name == "listSyukujituOld2") ? "3," + listBox.SelectedIndex.ToString() :
+							   (listBox.Name == "listSyukujituOld3") ? "4," + listBox.SelectedIndex.ToString() : "0,0";
 
-			Button lbi = new Button();
-			lbi.CommandParameter = index;
-			btnCalendar_Click(lbi, null!);
-			lbi = null!;
+			Button button = new Button();
+			button.CommandParameter = key;
+			btnCalendar_Click(button, null!);
+			button = null!;
 		}
 		private void btnCopyAlmInfo_Click(object sender, RoutedEventArgs e)
 		{
-			Button lbi = (Button)sender;
+			Button button = (Button)sender;
 
 			int page = 0;
 			int index = 0;
 
-			GetPageAndIndex((string)lbi.CommandParameter, out page, out index);
+			GetPageAndIndex((string)button.CommandParameter, out page, out index);
 
 			// Each page holds at most 200 alarms. At that count no alarm is created.
 			if (mainWindow.ConfigVM.AlarmPage[page].AlarmData.Count >= ConfigAlarmData.ALM_MAX_NUM)
