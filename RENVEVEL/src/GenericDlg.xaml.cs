@@ -126,20 +126,20 @@ namespace RENVEVEL
 					int page = no;
 					int Id = CmnProc.toInt(cols[1], true);
 					Id = (Id < 0) ? 0 : Id;
-					ConfigAlarmPage? page2;
-					ConfigAlarmData? data2;
+					ConfigAlarmPage? almPage;
+					ConfigAlarmData? almData;
 					// no of 99 or more has no page, so the reference button is hidden. A negative
 					// no is clamped to page 0 for the lookup.
 					if (no < 99)
 					{
 						page = (page < 0) ? 0 : page;
-						page2 = mainWindow.ConfigVM.AlarmPage[page];
-						data2 = null!;
+						almPage = mainWindow.ConfigVM.AlarmPage[page];
+						almData = null!;
 						// A row whose alarm no longer exists is skipped before index is used, so
 						// the shown numbers stay continuous.
-						if (page2.AlarmData.Count <= Id) continue;
-						data2 = page2.AlarmData[Id];
-						if (data2 == null) continue;
+						if (almPage.AlarmData.Count <= Id) continue;
+						almData = almPage.AlarmData[Id];
+						if (almData == null) continue;
 					}
 					else
 					{
@@ -272,11 +272,11 @@ namespace RENVEVEL
 			DlgData.NowYear = dtTime.Year;
 
 			int[] index = new int[5];
-			bool first;
+			bool isChangeYear;
 #pragma warning disable 0168
 			string oldReki = "";
 #pragma warning restore 0168
-			string newReki = "";
+			string zenjituReki = "";
 			int month = 0;
 			int day = 0;
 
@@ -295,9 +295,9 @@ namespace RENVEVEL
 			{
 				try
 				{
-					// newReki receives the era text of the day before the change, as formatted by
+					// zenjituReki receives the era text of the day before the change, as formatted by
 					// GetWarekiChange.
-					first = GetWarekiChange(year, ref newReki, ref month, ref day);
+					isChangeYear = GetWarekiChange(year, ref zenjituReki, ref month, ref day);
 					DateTime date = new DateTime(year, 1, 1);
 					string dt = date.ToString("ggyy年", ci);
 					if (oldReki == "") oldReki = dt.Substring(0, 2);
@@ -318,7 +318,7 @@ namespace RENVEVEL
 					// In a change year, d is already in the newer era's list and gets the change
 					// date in Memo. A clone, d2, labelled with the earlier era goes into the next
 					// list, so that year appears in both tabs. eraIndex then moves on.
-					if (first)
+					if (isChangeYear)
 					{
 						date = new DateTime(year, month, day);
 						d.Memo = date.ToString("西暦yyyy/M/d(ddd)");
@@ -329,7 +329,7 @@ namespace RENVEVEL
 						int nextEraIndex = eraIndex + 1;
 						GenericDlgData.RekiData d2 = d.Clone();
 						d2.Index = $"{(index[nextEraIndex] + 1):0000}";
-						d2.WarekiYmd = newReki;
+						d2.WarekiYmd = zenjituReki;
 						DlgData.RekiTabName[nextEraIndex] = d2.WarekiYmd.Substring(0, 1) + "　" + d2.WarekiYmd.Substring(1, 1);
 						// 分かりやすいように銀行の通帳の様な感じにしてみました
 						d2.BackColor = (index[nextEraIndex] % 2 == 0) ? "PowderBlue" : d2.BackColor;
@@ -568,7 +568,7 @@ namespace RENVEVEL
 			// The timer starts with a zero interval so the list fills at once; the first tick
 			// switches it to one second.
 			SecTimer!.Interval = new System.TimeSpan(0, 0, 0, 0, 1000 * 1);
-			DateTimeOffset ny = new DateTimeOffset(DateTime.Now);
+			DateTimeOffset localNow = new DateTimeOffset(DateTime.Now);
 
 			ReadOnlyCollection<TimeZoneInfo> timeZones = TimeZoneInfo.GetSystemTimeZones();
 			DlgData = null!;
@@ -584,8 +584,8 @@ namespace RENVEVEL
 				TimeZoneInfo timeZone = TimeZoneInfo.FindSystemTimeZoneById(timeZoneInfo.Id);
 				// The offset at the current instant, so daylight saving is applied to the shown
 				// time and offset.
-				TimeSpan offset = timeZone.GetUtcOffset(ny);
-				DateTimeOffset tz = ny.ToOffset(offset);
+				TimeSpan offset = timeZone.GetUtcOffset(localNow);
+				DateTimeOffset tz = localNow.ToOffset(offset);
 				if (timeZone.Id == "Tokyo Standard Time")
 				{
 					DlgData!.WorldTimeList![0].Index = $"{1:000}";
@@ -610,10 +610,10 @@ namespace RENVEVEL
 					d.Index = $"{index + 1:000}";
 					d.Name = timeZoneInfo.DaylightName;
 					d.Ymd = tz.DateTime.ToString("yyyy/MM/dd(ddd) HH:mm");
-					// ny converts to a DateTimeOffset with the local offset, so the result is the
+					// localNow converts to a DateTimeOffset with the local offset, so the result is the
 					// zone offset minus the local offset. With local +09:00 and a zone at +01:00
 					// this gives -08:00:00.
-					TimeSpan timespan = tz.DateTime - ny;
+					TimeSpan timespan = tz.DateTime - localNow;
 					d.TimeSpan = timespan.ToString();
 					d.Utc = tz.Offset.ToString();
 					//分かりやすいように銀行の通帳の様な感じにしてみました
