@@ -219,28 +219,28 @@ namespace RENVEVEL
                 // is otherwise recognised as a special key.
                 if (CmnProc.IsKeyDown(System.Windows.Input.Key.F10)) keyCode = 121;//F10が特殊キーとして認識されてしまう
             }
-            // tmpKey holds the position, in keyArray, of the action that was just assigned. The
+            // assignedIndex holds the position, in keyArray, of the action that was just assigned. The
             // conflict scan skips that slot so a key does not clash with itself. It is 0 for
             // Minimize and stays -1 when no box is waiting for a key, and then no scan runs.
-            int tmpKey = -1;
+            int assignedIndex = -1;
 
             // The waiting box is found by comparing its text with the prompt string WARIATERU.
             // keyConfig_MouseDown calls OnInitDlg first, so at most one box shows the prompt at a
             // time.
-            if (this.txtKeyMini.Text == WARIATERU) { tmpKey = 0; keyMini = keyCode; }
-            else if (this.txtKeyRes.Text == WARIATERU) { tmpKey = 1; keyRes = keyCode; }
-            else if (this.txtKeyStop.Text == WARIATERU) { tmpKey = 2; keyAlmStop = keyCode; }
-            else if (this.txtKeyConfig.Text == WARIATERU) { tmpKey = 3; keyConfig = keyCode; }
-            else if (this.txtKeyLock.Text == WARIATERU) { tmpKey = 4; keyLock = keyCode; }
-            else if (this.txtKeyBoardZoom.Text == WARIATERU) { tmpKey = 5; KeyBoardZoom = keyCode; }
-            else if (this.txtKeyDefault.Text == WARIATERU) { tmpKey = 6; keyDefault = keyCode; }
-            else if (this.txtKeyDefault2.Text == WARIATERU) { tmpKey = 7; keyDefault2 = keyCode; }
-            else if (this.txtKeyStamp.Text == WARIATERU) { tmpKey = 8; keyStamp = keyCode; }
-            else if (this.txtKeyQuickTimer.Text == WARIATERU) { tmpKey = 9; keyQuickTimer = keyCode; }
+            if (this.txtKeyMini.Text == WARIATERU) { assignedIndex = 0; keyMini = keyCode; }
+            else if (this.txtKeyRes.Text == WARIATERU) { assignedIndex = 1; keyRes = keyCode; }
+            else if (this.txtKeyStop.Text == WARIATERU) { assignedIndex = 2; keyAlmStop = keyCode; }
+            else if (this.txtKeyConfig.Text == WARIATERU) { assignedIndex = 3; keyConfig = keyCode; }
+            else if (this.txtKeyLock.Text == WARIATERU) { assignedIndex = 4; keyLock = keyCode; }
+            else if (this.txtKeyBoardZoom.Text == WARIATERU) { assignedIndex = 5; KeyBoardZoom = keyCode; }
+            else if (this.txtKeyDefault.Text == WARIATERU) { assignedIndex = 6; keyDefault = keyCode; }
+            else if (this.txtKeyDefault2.Text == WARIATERU) { assignedIndex = 7; keyDefault2 = keyCode; }
+            else if (this.txtKeyStamp.Text == WARIATERU) { assignedIndex = 8; keyStamp = keyCode; }
+            else if (this.txtKeyQuickTimer.Text == WARIATERU) { assignedIndex = 9; keyQuickTimer = keyCode; }
 
 
             bool conflict = false;
-            // The order of keyArray must match the tmpKey numbers above, 0 for Minimize through 9
+            // The order of keyArray must match the assignedIndex numbers above, 0 for Minimize through 9
             // for QuickTimer. The found index is used to pick the name shown in the warning.
             int[] keyArray = new int[] { keyMini, keyRes, keyAlmStop, keyConfig, keyLock, KeyBoardZoom, keyDefault, keyDefault2, keyStamp, keyQuickTimer };
             string[] keyTrans = new string[] { Country.GetWord("最小化"), Country.GetWord("元のサイズに戻す"), Country.GetWord("アラーム停止"), Country.GetWord("設定表示"), Country.GetWord("離席モードの切替"), Country.GetWord("拡大表示"), Country.GetWord("デフォルトポジション1の読み込み"), Country.GetWord("デフォルトポジション2の読み込み"), Country.GetWord("タイムスタンプ"), Country.GetWord("クイックタイマー") };
@@ -248,9 +248,9 @@ namespace RENVEVEL
             // The scan stops at the first other action bound to the same code, and idx is left
             // pointing at it. If there is no match, idx ends at the array length and conflict
             // stays false.
-            for (idx = 0; tmpKey >= 0 && idx < keyArray.Count(); idx++)
+            for (idx = 0; assignedIndex >= 0 && idx < keyArray.Count(); idx++)
             {
-                if (tmpKey != idx)
+                if (assignedIndex != idx)
                 {
                     if (keyCode == keyArray[idx])
                     {
