@@ -285,11 +285,10 @@ namespace RENVEVEL
 
         private void btnClear_Click(object sender, RoutedEventArgs e)
         {
-            var bcs = sender as System.Windows.Controls.Button;
+            var button = sender as System.Windows.Controls.Button;
             // The button's x:Name decides which binding is cleared, so renaming a button in the
             // XAML must be matched in WariateClear.
-            string bName = bcs.Name;
-            WariateClear(bName);
+            WariateClear(button.Name);
         }
         private void WariateClear(string name)
         {
