@@ -821,8 +821,7 @@ namespace RENVEVEL
 			// replaced with 1111.
 			if(timespan.TotalSeconds <=0)
             {
-				var d = new DateTime(1111, syukujituData.Month, syukujituData.Day, 0, 0, 0);
-				alarmData.AlarmDateTime = d;
+				alarmData.AlarmDateTime = new DateTime(1111, syukujituData.Month, syukujituData.Day, 0, 0, 0);
             }
 			alarmData.AlarmDateTimeS = alarmData.AlarmDateTime;
 
