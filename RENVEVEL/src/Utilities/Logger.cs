@@ -56,14 +56,14 @@ namespace Utilities
 
             try
             {
-                string time = string.Format(format, args);
-                time += Environment.NewLine;
+                string message = string.Format(format, args);
+                message += Environment.NewLine;
 
                 if (!logOutPutFileName) fileName = "";
 
                 // Each entry is tab-separated: date, time with milliseconds, then "file(line):"
                 // and the formatted message.
-                string log = DateTime.Now.ToString("yyyy/MM/dd\tHH:mm:ss.fff\t") + fileName + "(" + line.ToString() + "):\t" + time;
+                string log = DateTime.Now.ToString("yyyy/MM/dd\tHH:mm:ss.fff\t") + fileName + "(" + line.ToString() + "):\t" + message;
                 File.AppendAllText(LogFile, log);
                 Compress();
             }
@@ -84,10 +84,10 @@ namespace Utilities
 
             try
             {
-                string time = string.Format(format, args);
-                time += Environment.NewLine;
+                string message = string.Format(format, args);
+                message += Environment.NewLine;
 
-                string log = DateTime.Now.ToString("yyyy/MM/dd\tHH:mm:ss.fff\t") + fileName + "(" + line.ToString() + "):\t" + time;
+                string log = DateTime.Now.ToString("yyyy/MM/dd\tHH:mm:ss.fff\t") + fileName + "(" + line.ToString() + "):\t" + message;
                 File.AppendAllText(LogFile, log);
                 Compress();
             }
