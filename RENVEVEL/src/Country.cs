@@ -28,7 +28,7 @@ namespace RENVEVEL
         /// <summary>
         /// The numeric order of these members is also the column index into every row of the word
         /// table: Jp=0, Eng=1, Italian=2, Kor=3, Portuguese=4, Spanish=5. GetWord reads
-        /// stA[(int)Lang], so reordering or inserting members changes which translation is
+        /// row[(int)Lang], so reordering or inserting members changes which translation is
         /// returned. None (6) has no column and is mapped to Jp before indexing.
         /// </summary>
         public enum Language
@@ -869,11 +869,11 @@ namespace RENVEVEL
             // missing from the table is never logged while Jp is active.
             if (Lang == Language.Jp) return key;
 
-            string[] stA;
-            WordDic.TryGetValue(key, out stA);
+            string[] row;
+            WordDic.TryGetValue(key, out row);
             // An unknown key is logged and returned unchanged, so the Japanese text appears in the
             // interface instead of an exception.
-            if (stA == null)
+            if (row == null)
             {
                 Logger.LogWriteByFileName(Logger.__FILE__, Logger.__LINE__, "Not in the dictionary:({0})", key);
                 return key;
@@ -881,9 +881,7 @@ namespace RENVEVEL
 
             // None would be index 6, which is past the six columns, so it is read as Jp (column
             // 0). Any other value is used directly as the column index.
-            int r = (int)(Lang == Language.None ? Language.Jp : Lang);
-
-            return stA[r];
+            return row[(int)(Lang == Language.None ? Language.Jp : Lang)];
         }
     }
 }
