@@ -482,8 +482,7 @@ namespace Utilities
         // 指定セクションの設定ファイル内の存在チェック
         public bool IsExistSection(string section)
         {
-            SectionInfo s = GetSection(section);
-            return s != null;
+            return GetSection(section) != null;
         }
 
         // キーの指定があったか設定ファイル内の存在チェック
