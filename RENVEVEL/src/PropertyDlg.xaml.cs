@@ -1120,7 +1120,7 @@ namespace RENVEVEL
 
         private void btnHosei_Click(object sender, RoutedEventArgs e)
         {
-            CmnSelectDlg dlg = new CmnSelectDlg(this, 1);
+            CmnSelectDlg dlg = new CmnSelectDlg(this, CmnSelectDlg.MODE_DAY);
             dlg.ShowDialog();
             if (dlg.SelectIndex == 0)
                 return;
