@@ -536,7 +536,7 @@ namespace RENVEVEL
             AlmData.IsThursday = ((AlmData.DayOfWeek & (1 << ((int)DayOfWeek.Thursday))) != 0) ? true : false;
             AlmData.IsFriday = ((AlmData.DayOfWeek & (1 << ((int)DayOfWeek.Friday))) != 0) ? true : false;
             AlmData.IsSaturday = ((AlmData.DayOfWeek & (1 << ((int)DayOfWeek.Saturday))) != 0) ? true : false;
-            AlmData.IsSyukujitu = ((AlmData.DayOfWeek & (1 << 7)) != 0) ? true : false;
+            AlmData.IsSyukujitu = ((AlmData.DayOfWeek & ConfigAlarmData.Syukujitu) != 0) ? true : false;
             AlmData.OnPropertyChanged();
         }
 
@@ -668,7 +668,7 @@ namespace RENVEVEL
         private void btnAllSel_Click(object sender, RoutedEventArgs e)
         {
             // 0xFF sets all seven weekday bits and the holiday bit.
-            AlmData.DayOfWeek = 0xFF;
+            AlmData.DayOfWeek = ConfigAlarmData.Weekday;
             OnInitDlg();
         }
 
@@ -1237,7 +1237,7 @@ namespace RENVEVEL
                         AlmData.StrCalendar = AlmData.AlarmDateTime.Year == 0 ? "" : "📅";
                         // 255 sets all eight day bits, so the weekday filter never blocks a dated
                         // alarm.
-                        AlmData.DayOfWeek = 255;
+                        AlmData.DayOfWeek = ConfigAlarmData.Weekday;
                     }
                 }
             }
