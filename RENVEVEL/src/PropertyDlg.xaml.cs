@@ -753,15 +753,15 @@ namespace RENVEVEL
                 // Timer 1 uses the first set of fields and timer 2 the second.
                 if (AlmData.IsTimer1)
                 {
-                    this.txtTimerHour1.Text = AlmData.TimerHour.ToString();
-                    this.txtTimerMin1.Text = AlmData.TimerMin.ToString();
-                    this.txtTimerSec1.Text = AlmData.TimerSec.ToString();
+                    this.txtTimerHour1.Text = AlmData.TimerHour;
+                    this.txtTimerMin1.Text = AlmData.TimerMin;
+                    this.txtTimerSec1.Text = AlmData.TimerSec;
                 }
                 else
                 {
-                    this.txtTimerHour2.Text = AlmData.TimerHour.ToString();
-                    this.txtTimerMin2.Text = AlmData.TimerMin.ToString();
-                    this.txtTimerSec2.Text = AlmData.TimerSec.ToString();
+                    this.txtTimerHour2.Text = AlmData.TimerHour;
+                    this.txtTimerMin2.Text = AlmData.TimerMin;
+                    this.txtTimerSec2.Text = AlmData.TimerSec;
                 }
                 if (dlg.chkStart.IsChecked.Value == true)
                 {
@@ -907,7 +907,7 @@ namespace RENVEVEL
             int pos = sen.SelectionStart;
             // Lines are split on CRLF, so each line end counts as two characters when the caret
             // offset is mapped to a line.
-            string[] str = sen.Text.ToString().Split(new string[] { "\r\n" },StringSplitOptions.None);
+            string[] str = sen.Text.Split(new string[] { "\r\n" },StringSplitOptions.None);
             int[] linelen = new int[str.Count()];
             int posStart = 0;
             int i;
