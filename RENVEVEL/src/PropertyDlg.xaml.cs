@@ -721,18 +721,18 @@ namespace RENVEVEL
             AlmData.OnPropertyChanged("TimerMin");
             AlmData.OnPropertyChanged("TimerSec");
 
-            Label calCtrl = AlmData.IsNormal ? lblYmdNormal : AlmData.IsTimer1 ? lblYmdTimer1 : AlmData.IsTimer2 ? lblYmdTimer2 : null;
-            if (calCtrl != null)
+            Label ymdLabel = AlmData.IsNormal ? lblYmdNormal : AlmData.IsTimer1 ? lblYmdTimer1 : AlmData.IsTimer2 ? lblYmdTimer2 : null;
+            if (ymdLabel != null)
             {
-                calCtrl.Content = "";
+                ymdLabel.Content = "";
 
-                if (calCtrl.Name == "lblYmdTimer1")
+                if (ymdLabel.Name == "lblYmdTimer1")
                 {
                     txtCalHour1.Text = "00";
                     txtCalMin1.Text = "00";
                     txtCalSec1.Text = "00";
                 }
-                else if (calCtrl.Name == "lblYmdTimer2")
+                else if (ymdLabel.Name == "lblYmdTimer2")
                 {
                     txtCalHour2.Text = "00";
                     txtCalMin2.Text = "00";
@@ -740,7 +740,7 @@ namespace RENVEVEL
                 }
                 // The label name is passed as the property name, so only listeners bound to that
                 // exact name react.
-                AlmData.OnPropertyChanged(calCtrl.Name);
+                AlmData.OnPropertyChanged(ymdLabel.Name);
             }
 
         }
