@@ -903,36 +903,36 @@ namespace RENVEVEL
         }
         private void txtMemo_PreviewMouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            TextBox sen = sender as TextBox;
-            int pos = sen.SelectionStart;
+            TextBox txtBox = sender as TextBox;
+            int pos = txtBox.SelectionStart;
             // Lines are split on CRLF, so each line end counts as two characters when the caret
             // offset is mapped to a line.
-            string[] str = sen.Text.Split(new string[] { "\r\n" },StringSplitOptions.None);
-            int[] linelen = new int[str.Count()];
-            int posStart = 0;
+            string[] lines = txtBox.Text.Split(new string[] { "\r\n" },StringSplitOptions.None);
+            int[] linelen = new int[lines.Count()];
+            int lineEnd = 0;
             int i;
-            for (i = 0; i < str.Length; i++)
+            for (i = 0; i < lines.Length; i++)
             {
-                linelen[i] = str[i].Length;
+                linelen[i] = lines[i].Length;
             }
-            for (i = 0; i < str.Length; i++)
+            for (i = 0; i < lines.Length; i++)
             {
                 // The running end of line i includes its 2-character break. With lines of length 5
                 // and 3 and the caret at 8, the first end is 7 and the second is 12, so line 1 is
                 // chosen.
-                posStart += linelen[i] + 2;
-                if (posStart > pos)
+                lineEnd += linelen[i] + 2;
+                if (lineEnd > pos)
                 {
                     break;
                 }
             }
-            // If the caret lies past every line end, i equals str.Length after the loop and
-            // indexing str[i] throws.
-            if (str[i].IndexOf("http") >= 0)
+            // If the caret lies past every line end, i equals lines.Length after the loop and
+            // indexing lines[i] throws.
+            if (lines[i].IndexOf("http") >= 0)
             {
                 // Everything from the first "http" to the end of the line is used as the URL,
                 // including any trailing words.
-                string url = str[i].Substring(str[i].IndexOf("http"));
+                string url = lines[i].Substring(lines[i].IndexOf("http"));
                 try
                 {
                     System.Diagnostics.Process.Start(url);
