@@ -77,9 +77,9 @@ namespace RENVEVEL
 							txtHMSHour.Text = almData.AlarmDateTime.Hour.ToString();
 							txtHMSMin.Text = almData.AlarmDateTime.Minute.ToString();
 							// Text assigned from code leaves the caret at 0, so TextChanged does
-							// no conversion here; HMDConv is called explicitly. Passing any txtHMS
+							// no conversion here; HMSConv is called explicitly. Passing any txtHMS
 							// box recomputes minutes and seconds from all three fields.
-							HMDConv(txtHMSHour);
+							HMSConv(txtHMSHour);
 						}
 						break;
 
@@ -88,7 +88,7 @@ namespace RENVEVEL
 							txtHMSMin.Text = almData.AlarmDateTime.Minute.ToString();
 							// An hourly alarm has only a minute part, so hours stay 0. For
 							// example, minute 45 gives 45 minutes and 2700 seconds.
-							HMDConv(txtHMSMin);
+							HMSConv(txtHMSMin);
 						}
 						break;
 
@@ -105,7 +105,7 @@ namespace RENVEVEL
 							txtHMSSec.Text = almData.TimerSec;
 							// Minute and second text is copied as stored, without parsing, before
 							// the conversion reads it.
-							HMDConv(txtHMSSec);
+							HMSConv(txtHMSSec);
 						}
 						break;
 
@@ -250,16 +250,16 @@ namespace RENVEVEL
 				}
                 else
                 {
-					// Setting the other boxes' Text inside HMDConv raises their TextChanged, but
+					// Setting the other boxes' Text inside HMSConv raises their TextChanged, but
 					// their caret is then 0, so this does not recurse.
-					HMDConv(txtBox);
+					HMSConv(txtBox);
 				}
 			}
 			else if (txtBox.IsFocused)
 			{
 				// Deleting the first character or emptying the box also leaves the caret at 0.
 				// Only the box being edited has focus, so Text set by code is still skipped.
-				HMDConv(txtBox);
+				HMSConv(txtBox);
 			}
         }
 
@@ -278,7 +278,7 @@ namespace RENVEVEL
         /// 時分秒変換
         /// </summary>
         /// <param name="txtBox"></param>
-        private void HMDConv(TextBox txtBox){
+        private void HMSConv(TextBox txtBox){
 			Int64 h = 0;
 			Int64 m = 0 ;
 			Int64 s =0;
