@@ -281,7 +281,7 @@ namespace RENVEVEL
                 mainWindow.QuickAlmData.TimerActive = false;
             }
 
-            DateTime D1 = new DateTime(mainWindow.QuickAlmData.AlarmDateTime.Year,
+            DateTime alarmTime = new DateTime(mainWindow.QuickAlmData.AlarmDateTime.Year,
                                         mainWindow.QuickAlmData.AlarmDateTime.Month,
                                         mainWindow.QuickAlmData.AlarmDateTime.Day,
                                         mainWindow.QuickAlmData.AlarmDateTime.Hour,
@@ -297,7 +297,7 @@ namespace RENVEVEL
             }
 
             //タイマー開始時刻
-            DateTime D2 = new DateTime(mainWindow.QuickAlmData.AlarmDateTimeS.Year,
+            DateTime startTime = new DateTime(mainWindow.QuickAlmData.AlarmDateTimeS.Year,
                                         mainWindow.QuickAlmData.AlarmDateTimeS.Month,
                                         mainWindow.QuickAlmData.AlarmDateTimeS.Day,
                                         mainWindow.QuickAlmData.AlarmDateTimeS.Hour,
@@ -305,40 +305,40 @@ namespace RENVEVEL
                                         mainWindow.QuickAlmData.AlarmDateTimeS.Second);
 
             //現在時刻
-            DateTime D3 = mainWindow.RealDateTime;
+            DateTime now = mainWindow.RealDateTime;
 
-            if (D1 < D3)
+            if (alarmTime < now)
                 mainWindow.QuickAlmData.TimerActive = false;
 
             // val is the full timer length in seconds. It is forced to 1 when it is zero so the
             // percentage never divides by zero.
-            TimeSpan tsx = (D1 - D2);
-            double val = tsx.TotalSeconds;
+            TimeSpan timerLength = (alarmTime - startTime);
+            double val = timerLength.TotalSeconds;
 
-            TimeSpan ts = (D1 - D3);
+            TimeSpan remaining = (alarmTime - now);
             val = (val==0) ? 1 : val;
 
             // Example: a 180 s timer with 45 s left gives 45*100/180 = 25 when counting down and
             // (180-45)*100/180 = 75 when gaining.
             if (mainWindow.ConfigVM.CommonData.GainProgress == false)
-                mainWindow.QuickAlmData.Progress.Value = (ts.TotalSeconds * (100) / val);
+                mainWindow.QuickAlmData.Progress.Value = (remaining.TotalSeconds * (100) / val);
             else
-                mainWindow.QuickAlmData.Progress.Value = (val - ts.TotalSeconds) * 100 / val;
+                mainWindow.QuickAlmData.Progress.Value = (val - remaining.TotalSeconds) * 100 / val;
             
             progressTimer.Value = mainWindow.QuickAlmData.Progress.Value;
 
             //textBox
-            var day = ts.Days;
-            var hours = ts.Hours;
+            var day = remaining.Days;
+            var hours = remaining.Hours;
             // Days are folded into hours, e.g. 1 day 2 h is shown as 26.
             var hournum = day * 24 + hours;
-            var minute = ts.Minutes;
+            var minute = remaining.Minutes;
             if (minute >= 60)
             {
                 hournum++;
                 minute -= 60;
             }
-            var seconds = ts.Seconds;
+            var seconds = remaining.Seconds;
 
             if (seconds >= 60)
             {
@@ -350,7 +350,7 @@ namespace RENVEVEL
 
             // At or past the alarm time the bar and text go to zero; this also hides the negative
             // parts computed above.
-            if (ts.TotalSeconds <= 0)
+            if (remaining.TotalSeconds <= 0)
             {
                 mainWindow.QuickAlmData.TimerActive = false;
                 mainWindow.QuickAlmData.Progress.Value = 0;
