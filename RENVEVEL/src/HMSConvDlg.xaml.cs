@@ -241,8 +241,7 @@ namespace RENVEVEL
 				// typing adds one character at a time.
 				String tmpText = txtBox.Text.Substring(txtBox.CaretIndex-1,1);
 				Regex objNumber = new Regex("[0-9]");
-				var result = objNumber.IsMatch(tmpText);
-				if (!result)
+				if (!objNumber.IsMatch(tmpText))
 				{
 					// 数文字以外を入力が存在・・・除外する
 					txtBox.Text = txtBox.Text.Replace(tmpText, "");
