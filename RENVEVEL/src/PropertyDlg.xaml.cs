@@ -631,7 +631,7 @@ namespace RENVEVEL
                             Logger.LogWrite(Logger.__FILE__, Logger.__LINE__, "{0}が見つかりませんでした", txtFileNameR.Text);
                             // A missing file is logged and a Windows alarm sound plays in its
                             // place, so the preview still gives sound.
-                            _tLine = new MediaTimeline(new Uri(@"C:\Windows\Media\Alarm01.wav"));
+                            _tLine = new MediaTimeline(new Uri(ConfigCommonData.ALM_FILE1));
                         }
                         btnPlayR.Content = Country.GetWord("停止");
                     }
@@ -644,7 +644,7 @@ namespace RENVEVEL
                         else
                         {
                             Logger.LogWrite(Logger.__FILE__, Logger.__LINE__, "{0}が見つかりませんでした", txtFileNameV.Text);
-                            _tLine = new MediaTimeline(new Uri(@"C:\Windows\Media\Alarm02.wav"));
+                            _tLine = new MediaTimeline(new Uri(ConfigCommonData.ALM_FILE2));
                         }
                         btnPlayV.Content = Country.GetWord("停止");
                     }
@@ -684,12 +684,12 @@ namespace RENVEVEL
 
             if (parameter == "real")
             {
-                AlmData.AlmFile[0] = @"C:\Windows\Media\Alarm01.wav";
+                AlmData.AlmFile[0] = ConfigCommonData.ALM_FILE1;
                 txtFileNameR.Text = AlmData.AlmFile[0];
             }
             else if (parameter == "virtual")
             {
-                AlmData.AlmFile[1] = @"C:\Windows\Media\Alarm02.wav";
+                AlmData.AlmFile[1] = ConfigCommonData.ALM_FILE2;
                 txtFileNameV.Text = AlmData.AlmFile[1];
             }
             else if (parameter == "command")
