@@ -662,10 +662,9 @@ namespace RENVEVEL
                 return;
             }
 
-            ConfigAlarmData data = new ConfigAlarmData(mainWindow, AlarmPageWk[Page], Page, 1, false);
+            ConfigAlarmData data = new ConfigAlarmData(mainWindow, AlarmPageWk[Page], Page, ConfigAlarmData.MODE_NEW_REC, false);
             data.Name = cmbReferenceDate.Text;
-            // This alarm type code marks a date alarm made from the reference date; its meaning is
-            // defined elsewhere.
+            // A date alarm made from the reference date is a user alarm of the clock-time kind.
             data.AlmType = ConfigAlarmData.ALM_USER | ConfigAlarmData.ALM_NORMAL;
             data.Enable = true;
             System.Windows.Controls.Calendar? cld = CalendarCtrlMemory;
