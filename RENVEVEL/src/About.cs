@@ -71,7 +71,7 @@ namespace RENVEVEL
             catch (System.InvalidOperationException) { return; }
             var hwnd = hProcess.MainWindowHandle;
 
-            CmnProc.SetForegroundWindowA(hwnd);
+            CmnProc.SetForegroundWindow(hwnd);
         }
     }
 }

@@ -134,10 +134,10 @@ namespace RENVEVEL
 
         public static void SetForegroundWindow(Window wnd)
         {
-            SetForegroundWindowA(new WindowInteropHelper(wnd).Handle);
+            SetForegroundWindow(new WindowInteropHelper(wnd).Handle);
         }
 
-        public static void SetForegroundWindowA(IntPtr hwnd)
+        public static void SetForegroundWindow(IntPtr hwnd)
         {
             SetForegroundWindowApi(hwnd);
         }
