@@ -153,13 +153,13 @@ namespace RENVEVEL
 
             // The default order lists each TabHeaderState value in hex, each followed by a comma,
             // so the string ends with a trailing comma.
-            string reset = ((int)MainWindow.TabHeaderState.td2State).ToString("X") + ",";
-            reset += ((int)MainWindow.TabHeaderState.graphState).ToString("X") + ",";
-            reset += ((int)MainWindow.TabHeaderState.routmapState).ToString("X") + ",";
-            reset += ((int)MainWindow.TabHeaderState.compassState).ToString("X") + ",";
-            reset += ((int)MainWindow.TabHeaderState.gpsInfoState).ToString("X") + ",";
-            reset += ((int)MainWindow.TabHeaderState.dxState).ToString("X") + ",";
-            reset += ((int)MainWindow.TabHeaderState.FDState).ToString("X") + ",";
+            string reset = ((int)MainWindow.TabHeaderState.commonState).ToString("X") + ",";
+            reset += ((int)MainWindow.TabHeaderState.normalState).ToString("X") + ",";
+            reset += ((int)MainWindow.TabHeaderState.maijiState).ToString("X") + ",";
+            reset += ((int)MainWindow.TabHeaderState.timer1State).ToString("X") + ",";
+            reset += ((int)MainWindow.TabHeaderState.timer2State).ToString("X") + ",";
+            reset += ((int)MainWindow.TabHeaderState.urlState).ToString("X") + ",";
+            reset += ((int)MainWindow.TabHeaderState.userState).ToString("X") + ",";
 
             TabSortOrder = CmnProc.IniFile.ReadValue(section, "TabSortOrder", reset);
 
@@ -180,8 +180,8 @@ namespace RENVEVEL
             if (flash) CmnProc.IniFile.SaveINI(false);
         }
         /// <summary>
-        /// TD2-KU対応CSV出力のための タブ表示順設定文字列 カンマ区切り(16進) 各タブが何番目に表示されるか MainWindow.TabHeaderState
-        /// ex "0,1,2,4,8,10,8000," TD2,グラフ,経路図,ｺﾝﾊﾟｽ,稼働状況表示,通信状態,FD/HD/HL
+        /// タブ表示順設定文字列 カンマ区切り(16進) 各タブが何番目に表示されるか MainWindow.TabHeaderState
+        /// ex "0,1,2,4,8,10,8000," 共通設定,時分アラーム,毎時アラーム,タイマー１,タイマー２,URL監視,ユーザー定義
         /// </summary>
         public string TabSortOrder { get; set; }
 

@@ -27,13 +27,13 @@ namespace VtsApp
         /// </summary>
         public enum TabHeaderState
         {
-            td2State = 0,
-            graphState = 1,
-            routmapState = 2,
-            compassState = 4,
-            gpsInfoState = 8,
-            dxState = 0x10,
-            FDState = 0x8000
+            commonState = 0,
+            normalState = 1,
+            maijiState = 2,
+            timer1State = 4,
+            timer2State = 8,
+            urlState = 0x10,
+            userState = 0x8000
         }
 
         /// <summary>フォント一覧の項目</summary>
