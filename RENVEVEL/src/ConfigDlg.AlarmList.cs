@@ -399,8 +399,8 @@ namespace RENVEVEL
                 }
                 else
                 {
-                    var kara = CmnProc.VtsColor.Where(x => x.Name == almData.ProgressColor).FirstOrDefault();
-                    almData.ProgressDispColor = new SolidColorBrush(kara.Color);
+                    var color = CmnProc.VtsColor.Where(x => x.Name == almData.ProgressColor).FirstOrDefault();
+                    almData.ProgressDispColor = new SolidColorBrush(color.Color);
                 }
 
                 almData.ProgressStr = string.Format("{0}:{1:00}:{2:00}", almData.TimerHour, almData.TimerMin, almData.TimerSec);
@@ -683,15 +683,15 @@ namespace RENVEVEL
         {
             if (mainWindow.CopyAlmData == null) return;
 
-            var sen = sender as MenuItem;
+            var menuItem = sender as MenuItem;
             ConfigAlarmData wkAlmData = null;
 
             // This is true when the user tab is selected, or when the sender is menuUserCopy or
             // menuUserMove. In those cases a new user entry is appended and becomes the paste
             // target.
-            if (!(!IsSelectedUserTab && !(sen.Name == "menuUserCopy")) || (sen.Name == "menuUserMove"))
+            if (!(!IsSelectedUserTab && !(menuItem.Name == "menuUserCopy")) || (menuItem.Name == "menuUserMove"))
             {
-                wkAlmData = new ConfigAlarmData(mainWindow, AlarmPageWk[Page], Page, 1, false);
+                wkAlmData = new ConfigAlarmData(mainWindow, AlarmPageWk[Page], Page, ConfigAlarmData.MODE_NEW_REC, false);
                 wkAlmData.AlmType = ConfigAlarmData.ALM_USER;
                 wkAlmData.AlarmDateTime = DateTime.MinValue;
                 wkAlmData.AlarmDateTimeS = DateTime.MinValue;
@@ -699,7 +699,7 @@ namespace RENVEVEL
                 SelectedIndex = wkAlmData.Index;
             }
 
-            if (sen.Name == "menuUserCopy" || (sen.Name == "menuUserMove"))
+            if (menuItem.Name == "menuUserCopy" || (menuItem.Name == "menuUserMove"))
             {
                 // Copy/Move to the user tab also adds the new entry to the main window's page.
                 // wkAlmData is never null here, because the branch above covers both items.

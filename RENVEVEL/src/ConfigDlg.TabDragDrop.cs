@@ -126,7 +126,7 @@ namespace RENVEVEL {
    if (kind == -1) return;
    for(int i=0;i<userSelect.SelectValue2;i++) {
     // 新アラーム作成
-    ConfigAlarmData insData = new ConfigAlarmData(mainWindow, AlarmPageWk[Page], Page, 1, false);
+    ConfigAlarmData insData = new ConfigAlarmData(mainWindow, AlarmPageWk[Page], Page, ConfigAlarmData.MODE_NEW_REC, false);
     insData.AlmType = kind | ConfigAlarmData.ALM_USER;
     // MinValue in both fields marks the date as unset, and SelectedYearMonth then resolves to -1.
     insData.AlarmDateTime = DateTime.MinValue;
